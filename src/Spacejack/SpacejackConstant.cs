@@ -1,0 +1,34 @@
+namespace Startron.Spacejack
+{
+	class SpacejackConstant
+	{
+		/// <summary>
+		/// MAX_HAND sets the hand array length and is also used as a layout offset in rendering.
+		/// </summary>
+		public const byte MAX_HAND = 5;
+		public const byte GOAL_VALUE = 21;
+		public const byte AVERAGE_VALUE = 7;
+		public const byte END = 0;
+		public const byte DEAL = 1;
+		public const byte DRAW = 2;
+		public const byte OTHER_PLAYERS_DRAW = 3;
+		public const byte BET = 4;
+		public const byte REVEAL = 5;
+		public const byte BOTTOM_PLAYER = 0;
+		public const byte LEFT_PLAYER = 1;
+		public const byte TOP_PLAYER = 2;
+		public const byte RIGHT_PLAYER = 3;
+		public const byte NO_PLAYER = 4;
+		/// <summary>
+		/// A larger draw comfort zone makes a bot stop drawing at a lower total. The bet zones set
+		/// how far below 21 a bot still bets.
+		/// </summary>
+		public const byte LEFT_DRAW_COMFORT_ZONE = 3;
+		public const byte TOP_DRAW_COMFORT_ZONE = 2;
+		public const byte RIGHT_DRAW_COMFORT_ZONE = 1;
+		public const byte LEFT_BET_COMFORT_ZONE = 4;
+		public const byte TOP_BET_COMFORT_ZONE = 5;
+		public const byte RIGHT_BET_COMFORT_ZONE = 6;
+		public const int HIGHEST_BET = 10000;
+	}
+}
