@@ -22,13 +22,13 @@ namespace Startron
                 if (GameState.creditsPosition1 > -GameState.midScreenX)
                 {
                     GameState.creditsPosition2 = GameState.midScreenX;
-                    GameState.creditsPosition1 = GameState.creditsPosition1 - 4;
+                    GameState.creditsPosition1 = (short)(GameState.creditsPosition1 - 4);
                 }
                 else if (GameState.creditsPosition1 < -GameState.midScreenX)
                 {
                     if (GameState.creditsPosition2 > -GameState.midScreenX)
                     {
-                        GameState.creditsPosition2 = GameState.creditsPosition2 - 32;
+                        GameState.creditsPosition2 = (short)(GameState.creditsPosition2 - 32);
                     }
                     else
                     {

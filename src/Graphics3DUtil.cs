@@ -1,4 +1,3 @@
-using Startron.Console;
 using System.Runtime;
 
 namespace Startron

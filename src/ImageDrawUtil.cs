@@ -1,5 +1,4 @@
 using System;
-using Startron.Console;
 
 namespace Startron
 {
