@@ -1,3 +1,4 @@
+using System;
 using System.Runtime.InteropServices;
 
 namespace Startron
@@ -12,7 +13,11 @@ namespace Startron
         /// </summary>
         public const int LC_ALL = 0;
 
+        /// <summary>
+        /// Returns a pointer into glibc's own buffer. It is an IntPtr because a string return would
+        /// make the marshaller free that buffer, which aborts the process.
+        /// </summary>
         [DllImport("libc.so.6", EntryPoint = "setlocale", SetLastError = true)]
-        public extern static string setlocale(int category, string locale);
+        public extern static IntPtr setlocale(int category, string locale);
     }
 }

@@ -1,0 +1,233 @@
+using System;
+using System.Collections.Concurrent;
+using System.Threading;
+
+namespace Startron
+{
+    /// <summary>
+    /// Keyboard state. A background task reads key events into a queue; the main thread takes
+    /// them in Reset, at the end of each frame, so each key sets its flag for exactly one frame
+    /// and the typed text of the captain's log only changes on the main thread.
+    /// </summary>
+    class Input
+    {
+        // The log box is 50 columns wide and the cursor goes just past the text.
+        private const int LOG_LINE_LENGTH = 48;
+
+        public bool aKey, bKey, cKey, dKey, eKey, fKey, gKey, hKey, iKey, jKey, kKey, lKey, mKey;
+        public bool nKey, oKey, pKey, qKey, rKey, sKey, tKey, uKey, vKey, zKey;
+        public bool upKey, downKey, leftKey, rightKey, enterKey, spaceKey, backSpaceKey, escapeKey;
+        public bool gravKey, plusKey, minusKey;
+
+        private readonly ConcurrentQueue<ConsoleKeyInfo> keys = new ConcurrentQueue<ConsoleKeyInfo>();
+        // Set for a frame by a key that set no flag, such as a digit, so any key ends the intro.
+        private bool otherKey;
+
+        /// <summary>
+        /// Reads keys for as long as the program runs. Where standard input is not a terminal
+        /// (redirected), characters are read from Console.In instead. The mode is only the one
+        /// at start and is not used.
+        /// </summary>
+        public void Update(byte mode)
+        {
+            bool redirected = Console.IsInputRedirected;
+            while (true)
+            {
+                try
+                {
+                    if (redirected)
+                    {
+                        int c = Console.In.Read();
+                        if (c < 0)
+                        {
+                            Thread.Sleep(100);
+                        }
+                        else
+                        {
+                            AddKey(FromCharacter((char)c));
+                        }
+                    }
+                    else
+                    {
+                        AddKey(Console.ReadKey(true));
+                    }
+                }
+                catch (InvalidOperationException)
+                {
+                    redirected = true;
+                }
+                catch (Exception)
+                {
+                    Thread.Sleep(100);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Queues a key event for the next frame.
+        /// </summary>
+        internal void AddKey(ConsoleKeyInfo key)
+        {
+            keys.Enqueue(key);
+        }
+
+        /// <summary>
+        /// True when a key came in this frame, so the next frame's toggles are blocked.
+        /// </summary>
+        public bool GetKeyLock()
+        {
+            return otherKey || aKey || bKey || cKey || dKey || eKey || fKey || gKey || hKey || iKey || jKey || kKey
+                || lKey || mKey || nKey || oKey || pKey || qKey || rKey || sKey || tKey || uKey || vKey || zKey
+                || upKey || downKey || leftKey || rightKey || enterKey || spaceKey || backSpaceKey || escapeKey
+                || gravKey || plusKey || minusKey;
+        }
+
+        /// <summary>
+        /// Clears this frame's flags and takes the keys that came in since, for the next frame.
+        /// After a ` the rest wait a frame, so that text typed straight after opening the log
+        /// goes into the log.
+        /// </summary>
+        public void Reset()
+        {
+            aKey = bKey = cKey = dKey = eKey = fKey = gKey = hKey = iKey = jKey = kKey = lKey = mKey = false;
+            nKey = oKey = pKey = qKey = rKey = sKey = tKey = uKey = vKey = zKey = false;
+            upKey = downKey = leftKey = rightKey = enterKey = spaceKey = backSpaceKey = escapeKey = false;
+            gravKey = plusKey = minusKey = false;
+            otherKey = false;
+
+            while (!gravKey && keys.TryDequeue(out ConsoleKeyInfo key))
+            {
+                Apply(key);
+            }
+        }
+
+        private void Apply(ConsoleKeyInfo key)
+        {
+            char c = key.KeyChar;
+            bool typing = GameState.captainsLogOpen && GameState.mode == MenuState.GAME;
+
+            if (c == '`')
+            {
+                gravKey = true;
+                return;
+            }
+            switch (key.Key)
+            {
+                case ConsoleKey.UpArrow:
+                    upKey = true;
+                    return;
+                case ConsoleKey.DownArrow:
+                    downKey = true;
+                    return;
+                case ConsoleKey.Enter:
+                    enterKey = true;
+                    return;
+                case ConsoleKey.Escape:
+                    escapeKey = true;
+                    return;
+            }
+
+            if (typing)
+            {
+                // Letters, Space and Backspace edit the log line and are not commands.
+                if (key.Key == ConsoleKey.Backspace || c == '\b' || c == (char)127)
+                {
+                    if (GameState.typedString.Length > 0)
+                    {
+                        GameState.typedString = GameState.typedString.Substring(0, GameState.typedString.Length - 1);
+                    }
+                }
+                else if (!char.IsControl(c) && GameState.typedString.Length < LOG_LINE_LENGTH)
+                {
+                    GameState.typedString += c;
+                }
+                return;
+            }
+
+            // Ctrl+C comes in as a key (Program.cs asks for that); it is not the C key.
+            if ((key.Modifiers & ConsoleModifiers.Control) != 0)
+            {
+                otherKey = true;
+                return;
+            }
+            switch (key.Key)
+            {
+                case ConsoleKey.LeftArrow:
+                    leftKey = true;
+                    return;
+                case ConsoleKey.RightArrow:
+                    rightKey = true;
+                    return;
+                case ConsoleKey.Spacebar:
+                    spaceKey = true;
+                    return;
+                case ConsoleKey.Backspace:
+                    backSpaceKey = true;
+                    return;
+            }
+            switch (char.ToLowerInvariant(c))
+            {
+                case 'a': aKey = true; break;
+                case 'b': bKey = true; break;
+                case 'c': cKey = true; break;
+                case 'd': dKey = true; break;
+                case 'e': eKey = true; break;
+                case 'f': fKey = true; break;
+                case 'g': gKey = true; break;
+                case 'h': hKey = true; break;
+                case 'i': iKey = true; break;
+                case 'j': jKey = true; break;
+                case 'k': kKey = true; break;
+                case 'l': lKey = true; break;
+                case 'm': mKey = true; break;
+                case 'n': nKey = true; break;
+                case 'o': oKey = true; break;
+                case 'p': pKey = true; break;
+                case 'q': qKey = true; break;
+                case 'r': rKey = true; break;
+                case 's': sKey = true; break;
+                case 't': tKey = true; break;
+                case 'u': uKey = true; break;
+                case 'v': vKey = true; break;
+                case 'z': zKey = true; break;
+                case '+': plusKey = true; break;
+                case '-': minusKey = true; break;
+                case ' ': spaceKey = true; break;
+                case '\b':
+                case (char)127: backSpaceKey = true; break;
+                default: otherKey = true; break;
+            }
+        }
+
+        /// <summary>
+        /// Key event for a character read from redirected input. Arrow keys can't be told apart
+        /// there.
+        /// </summary>
+        private static ConsoleKeyInfo FromCharacter(char c)
+        {
+            ConsoleKey key = ConsoleKey.None;
+            char lower = char.ToLowerInvariant(c);
+            if (lower >= 'a' && lower <= 'z')
+            {
+                key = ConsoleKey.A + (lower - 'a');
+            }
+            else if (c == '\r' || c == '\n')
+            {
+                key = ConsoleKey.Enter;
+            }
+            else if (c == (char)27)
+            {
+                key = ConsoleKey.Escape;
+            }
+            else if (c == '\b' || c == (char)127)
+            {
+                key = ConsoleKey.Backspace;
+            }
+            else if (c == ' ')
+            {
+                key = ConsoleKey.Spacebar;
+            }
+            return new ConsoleKeyInfo(c, key, c >= 'A' && c <= 'Z', false, false);
+        }
+    }
+}
