@@ -49,7 +49,7 @@ namespace Startron
                     else if (input.gKey)
                     {
                         GameState.cosmosExists = false;
-                        WriteUtil.generationThread.Start();
+                        if (WriteUtil.generationThread.Status == TaskStatus.Created) WriteUtil.generationThread.Start();
                     }
                 }
                 else
