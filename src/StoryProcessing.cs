@@ -19,7 +19,7 @@ namespace Startron
             }
 
             // Opening the captain's log moves stage 0 forward whether or not story1 has been sent.
-            if (GameState.storyPoint == 0 && GameState.perspective == GameState.PERSPECTIVE_CAPTAINSLOG)
+            if (GameState.storyPoint == 0 && GameState.captainsLogOpen)
             {
                 GameUtil.SendTransmission((byte)0, GameState.text.GetText("story2"));
                 GameState.storyPoint++;
