@@ -42,15 +42,14 @@ namespace Startron
         }
 
         /// <summary>
-        /// Writes everything a load needs to a temporary file first, so a cut-off write never
-        /// replaces a good save. It only reads GameState, as the game is still drawn meanwhile.
+        /// Writes everything a load needs. It only reads GameState, as the game is still drawn
+        /// meanwhile.
         /// </summary>
         internal static void SaveCosmos(string name)
         {
             string path = GetCosmosPath(name);
             Directory.CreateDirectory(Path.GetDirectoryName(path));
-            string temp = path + ".tmp";
-            using (var w = new BinaryWriter(File.Create(temp)))
+            using (var w = new BinaryWriter(File.Create(path)))
             {
                 w.Write(COSMOS_HEADER);
 
@@ -145,7 +144,6 @@ namespace Startron
                 }
                 w.Write((byte)GameState.captainsLogLine);
             }
-            File.Move(temp, path, true);
         }
 
         /// <summary>
