@@ -84,8 +84,8 @@ namespace Startron
 
         /// <summary>
         /// Clears this frame's flags and takes the keys that came in since, for the next frame.
-        /// After a ` the rest wait a frame, so that text typed straight after opening the log
-        /// goes into the log.
+        /// After a `, and after a change of line in the open log, the rest wait a frame, so that
+        /// the text typed after them goes into the line they lead to.
         /// </summary>
         public void Reset()
         {
@@ -95,7 +95,7 @@ namespace Startron
             gravKey = plusKey = minusKey = false;
             otherKey = false;
 
-            while (!gravKey && keys.TryDequeue(out ConsoleKeyInfo key))
+            while (!gravKey && !(GameState.captainsLogOpen && (enterKey || upKey || downKey)) && keys.TryDequeue(out ConsoleKeyInfo key))
             {
                 Apply(key);
             }

@@ -204,13 +204,13 @@ namespace Startron
                     }
                     GameState.captainsLogLine = r.ReadByte();
                 }
+                ResetVisit();
             }
             catch (Exception)
             {
                 return false;
             }
 
-            ResetVisit();
             return true;
         }
 

@@ -138,9 +138,10 @@ namespace Startron
                 }
                 w.Write((int)GameState.viewingTransmission);
                 w.Write(GameState.captainsLog.Length);
-                foreach (string line in GameState.captainsLog)
+                // While the log is open, the line being edited is the typed text.
+                for (int i = 0; i < GameState.captainsLog.Length; i++)
                 {
-                    WriteString(w, line);
+                    WriteString(w, GameState.captainsLogOpen && i == GameState.captainsLogLine ? GameState.typedString : GameState.captainsLog[i]);
                 }
                 w.Write((byte)GameState.captainsLogLine);
             }

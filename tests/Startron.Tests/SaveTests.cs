@@ -168,7 +168,12 @@ namespace Startron.Tests
             GameState.cosmosPosY = before[3].y;
             InventoryUtil.Give(GameState.inventory, 133, 5);
             GameState.chits = 321;
-            GameState.captainsLog[2] = "day two";
+            // The line being typed in the open log is saved too (past the story's stage that
+            // opening the log moves on).
+            GameState.storyPoint = 1;
+            GameState.captainsLogOpen = true;
+            GameState.captainsLogLine = 2;
+            GameState.typedString = "day two";
             GameState.transmissions.Add(new Transmission(4, 3, 1, -1, -1, "hello<br/>there"));
             before[3].visited = true;
             before[0].entities[2].map[5, 5] = 105;
@@ -196,6 +201,8 @@ namespace Startron.Tests
             Assert.Equal(321, GameState.chits);
             Assert.Equal(5, InventoryUtil.GetAmount(GameState.inventory, 133));
             Assert.Equal("day two", GameState.captainsLog[2]);
+            Assert.False(GameState.captainsLogOpen);
+            GameState.captainsLogLine = 0;
             Transmission t = Assert.Single(GameState.transmissions);
             Assert.Equal(((byte)4, 3, 1, "hello<br/>there", 2), (t.frame, t.systemIndex, t.entityIndex, t.text, t.lineCount));
 
