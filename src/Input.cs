@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Threading;
 
 namespace Startron
@@ -20,6 +21,8 @@ namespace Startron
         public bool gravKey, plusKey, minusKey;
 
         private readonly ConcurrentQueue<ConsoleKeyInfo> keys = new ConcurrentQueue<ConsoleKeyInfo>();
+        // The keys taken this frame.
+        private readonly HashSet<ConsoleKeyInfo> taken = new HashSet<ConsoleKeyInfo>();
         // Set for a frame by a key that set no flag, such as a digit, so any key ends the intro.
         private bool otherKey;
 
@@ -84,8 +87,9 @@ namespace Startron
 
         /// <summary>
         /// Clears this frame's flags and takes the keys that came in since, for the next frame.
-        /// After a `, and after a change of line in the open log, the rest wait a frame, so that
-        /// the text typed after them goes into the line they lead to.
+        /// A key that comes again waits for the next frame, so a burst of one key acts once a
+        /// frame. After a `, and after a change of line in the open log, the rest wait a frame,
+        /// so that the text typed after them goes into the line they lead to.
         /// </summary>
         public void Reset()
         {
@@ -95,8 +99,10 @@ namespace Startron
             gravKey = plusKey = minusKey = false;
             otherKey = false;
 
-            while (!gravKey && !(GameState.captainsLogOpen && (enterKey || upKey || downKey)) && keys.TryDequeue(out ConsoleKeyInfo key))
+            taken.Clear();
+            while (!gravKey && !(GameState.captainsLogOpen && (enterKey || upKey || downKey)) && keys.TryPeek(out ConsoleKeyInfo key) && taken.Add(key))
             {
+                keys.TryDequeue(out key);
                 Apply(key);
             }
         }

@@ -69,6 +69,23 @@ namespace Startron.Tests
         }
 
         [Fact]
+        public void ABurstOfOneKeyActsOnceAFrame()
+        {
+            Input input = new Input();
+            input.AddKey(Key('\0', ConsoleKey.RightArrow));
+            input.AddKey(Key('\0', ConsoleKey.RightArrow));
+            input.AddKey(Key('g', ConsoleKey.G));
+
+            input.Reset();
+            Assert.True(input.rightKey);
+            Assert.False(input.gKey);
+            input.Reset();
+            Assert.True(input.rightKey && input.gKey);
+            input.Reset();
+            Assert.False(input.GetKeyLock());
+        }
+
+        [Fact]
         public void AnyKeyEndsTheCreditsButCtrlCIsNotTheCKey()
         {
             Input input = new Input();
