@@ -39,9 +39,10 @@ namespace Startron.Tests
         /// Docked at entity 0 of a plain system, on the promenade, with 1000 chits and an empty
         /// hold.
         /// </summary>
-        private static Input Dock(byte systemType = 0)
+        private Input Dock(byte systemType = 0)
         {
             InitialisationUtil.SwitchLanguage("en");
+            Dispose();
             System system = new System();
             system.type = systemType;
             system.n = system.s = system.e = system.w = -1;
@@ -51,19 +52,7 @@ namespace Startron.Tests
             GameState.inSystem = 0;
             GameState.inEntity = 0;
             GameState.perspective = GameState.STATION;
-            GameState.room = GameState.ROOM_PROMENADE;
-            GameState.cam3DAY = 0;
-            GameState.target3DAngleFrom = GameState.target3DAngleTo = -1;
-            GameState.menuChoice = 0;
-            GameState.currentMenu = null;
-            GameState.conversation = null;
-            GameState.page = 0;
             GameState.chits = 1000;
-            GameState.inventory = new short[32, 2];
-            GameState.addons = new byte[4];
-            GameState.collectibles = new byte[16];
-            GameState.engineColour = 12;
-            GameState.warning = null;
             GameState.keyLock = false;
             return new Input();
         }
@@ -355,7 +344,7 @@ namespace Startron.Tests
         /// A table in OTHER_PLAYERS_DRAW holding the given faces; one pass takes it to BET when no
         /// bot draws.
         /// </summary>
-        private static Input Table(byte[] bottom, byte[] left, byte[] top, byte[] right)
+        private Input Table(byte[] bottom, byte[] left, byte[] top, byte[] right)
         {
             Input input = Dock();
             GameState.room = GameState.ROOM_SPACEJACK;
