@@ -164,7 +164,7 @@ namespace Startron
             if (GameState.mineTick > 0 && millis >= lastMineUpdate + 200)
             {
                 GameState.mineTick--;
-                EmitParticle((byte)random.Next(8), GameState.bodyPosX, GameState.bodyPosY, random.Next(3, 8), 14);
+                SystemProcessing.EmitParticle((byte)random.Next(8), GameState.bodyPosX, GameState.bodyPosY, random.Next(3, 8), 14);
                 if (GameState.mineTick == 0)
                 {
                     Receive(mineResource);
@@ -195,7 +195,7 @@ namespace Startron
             {
                 if (GameState.bodyPosX != lastBodyPosX || GameState.bodyPosY != lastBodyPosY)
                 {
-                    EmitParticle(8, GameState.bodyPosX, GameState.bodyPosY, random.Next(50), GameState.engineColour);
+                    SystemProcessing.EmitParticle(8, GameState.bodyPosX, GameState.bodyPosY, random.Next(50), GameState.engineColour);
                 }
                 lastBodyPosX = GameState.bodyPosX;
                 lastBodyPosY = GameState.bodyPosY;
@@ -405,22 +405,6 @@ namespace Startron
                     particle.x += offset;
                 }
             }
-        }
-
-        /// <summary>
-        /// The same ring of 64 particles the system view uses, overwriting the oldest.
-        /// </summary>
-        private static void EmitParticle(byte dir, int x, int y, int ticks, short colour)
-        {
-            if (GameState.particles[GameState.lastParticle] == null)
-            {
-                GameState.particles[GameState.lastParticle] = new Particle(dir, x, y, ticks, colour);
-            }
-            else
-            {
-                GameState.particles[GameState.lastParticle].Initialise(dir, x, y, ticks, colour);
-            }
-            GameState.lastParticle = (byte)((GameState.lastParticle + 1) % 64);
         }
     }
 }

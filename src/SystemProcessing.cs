@@ -609,7 +609,7 @@ namespace Startron
         /// Ring buffer of 64 that reuses particle objects and overwrites the oldest. The particles
         /// array must hold at least 64 entries.
         /// </summary>
-        private static void EmitParticle (byte dir, int x, int y, int ticks, short colour)
+        internal static void EmitParticle (byte dir, int x, int y, int ticks, short colour)
         {
             if (GameState.particles[GameState.lastParticle] == null)
             {
