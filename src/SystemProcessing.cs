@@ -417,6 +417,8 @@ namespace Startron
                     else
                     {
                         GameState.inSystem = GameState.wormHoleTargetSystem;
+                        GameState.targetEntity = -1;
+                        GameState.inEntity = -1;
                         sys = GameUtil.GetCurrentSystem();
                         GameUtil.SetMessage(GameState.text.GetText("wormHoled1") + sys.name + GameState.text.GetText("wormHoled2"));
                         GameState.centreScale = 1;
