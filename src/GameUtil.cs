@@ -91,16 +91,10 @@ namespace Startron
         }
 
         /// <summary>
-        /// Adds an unseen transmission and shows it. A text identical to the last one's is not
-        /// sent again, so a condition that holds over many frames sends it once.
+        /// Adds an unseen transmission and shows it.
         /// </summary>
         public static void SendTransmission(byte frame, int systemIndex, int entityIndex, string text)
         {
-            Transmission last = GameState.GetLastTransmission();
-            if (last != null && last.text == text)
-            {
-                return;
-            }
             GameState.transmissions.Add(new Transmission(frame, systemIndex, entityIndex, -1, -1, text));
             GameState.viewingTransmission = GameState.transmissions.Count - 1;
         }

@@ -74,9 +74,12 @@ namespace Startron
                         }
                         else
                         {
-                            // A mine off a deposit sends story4N on every call while the stage
-                            // stays at 2.
-                            GameUtil.SendTransmission((byte)0, GameState.text.GetText("story4N"));
+                            // A mine off a deposit sends story4N once, and no repeat is sent
+                            // while it is still the last transmission.
+                            if ((GameState.GetLastTransmission() == null) || !(GameState.GetLastTransmission().text.Equals(GameState.text.GetText("story4N"))))
+                            {
+                                GameUtil.SendTransmission((byte)0, GameState.text.GetText("story4N"));
+                            }
                         }
                     }
                 }

@@ -142,8 +142,20 @@ namespace Startron.Tests
             Assert.Equal(-1, GameState.wormHoleTargetSystem);
 
             AttributeUtil.Add(GameState.addons, 2);
+            GameState.targetEntity = GameState.inEntity = 2;
             SystemProcessing.Process(new Input { hKey = true });
             Assert.Equal(2, GameState.wormHoleTargetSystem);
+
+            // The jump arrives without the target and entity of the system it left.
+            GameState.centreScale = 3;
+            for (int i = 0; i < 20 && GameState.wormHoleTargetSystem > -1; i++)
+            {
+                global::System.Threading.Thread.Sleep(40);
+                SystemProcessing.Process(new Input());
+            }
+            Assert.Equal(2, GameState.inSystem);
+            Assert.Equal(-1, GameState.targetEntity);
+            Assert.Equal(-1, GameState.inEntity);
         }
 
         [Fact]
@@ -231,6 +243,22 @@ namespace Startron.Tests
             Assert.Equal(1, GameState.viewingTransmission);
             TransmissionsProcessing.Process(new Input { plusKey = true });
             Assert.Equal(0, GameState.viewingTransmission);
+        }
+
+        [Fact]
+        public void HailingASecondSilentSourceSendsItsOwnStatic()
+        {
+            GameUtil.SendTransmission(0, "one");
+            GameState.location = GameState.AT;
+            GameState.bodyAvailable = true;
+            GameState.systems[0].entities[2].type = 5;
+            GameState.inEntity = 1;
+            SystemProcessing.Process(new Input { iKey = true });
+            GameState.inEntity = 2;
+            SystemProcessing.Process(new Input { iKey = true });
+            Assert.Equal(3, GameState.transmissions.Count);
+            Assert.Equal(2, GameState.GetLastTransmission().entityIndex);
+            Assert.Equal(GameState.text.GetText("static"), GameState.GetLastTransmission().text);
         }
 
         [Fact]
