@@ -312,15 +312,15 @@ namespace Startron.Spacejack
 							break;
 						case SpacejackConstant.REVEAL:
 							int bottomTotal = MiniGameUtil.GetClosestTotal(MiniGameUtil.GetTotalsWithAces(SpacejackGameState.playerBottomHand), SpacejackConstant.GOAL_VALUE);
-							// A folded seat counts as 0, so any live hand beats it. A tie leaves
-							// playerWon at NO_PLAYER.
-							if (SpacejackGameState.playerBottomFold) bottomTotal = 0;
+							// A folded or busted seat counts as 0, so any live hand beats it. A tie
+							// leaves playerWon at NO_PLAYER.
+							if (SpacejackGameState.playerBottomFold || bottomTotal > SpacejackConstant.GOAL_VALUE) bottomTotal = 0;
 							int leftTotal = MiniGameUtil.GetClosestTotal(leftTotals, SpacejackConstant.GOAL_VALUE);
-							if (SpacejackGameState.playerLeftFold) leftTotal = 0;
+							if (SpacejackGameState.playerLeftFold || leftTotal > SpacejackConstant.GOAL_VALUE) leftTotal = 0;
 							int topTotal = MiniGameUtil.GetClosestTotal(topTotals, SpacejackConstant.GOAL_VALUE);
-							if (SpacejackGameState.playerTopFold) topTotal = 0;
+							if (SpacejackGameState.playerTopFold || topTotal > SpacejackConstant.GOAL_VALUE) topTotal = 0;
 							int rightTotal = MiniGameUtil.GetClosestTotal(rightTotals, SpacejackConstant.GOAL_VALUE);
-							if (SpacejackGameState.playerRightFold) rightTotal = 0;
+							if (SpacejackGameState.playerRightFold || rightTotal > SpacejackConstant.GOAL_VALUE) rightTotal = 0;
 							SpacejackGameState.playerWon = SpacejackConstant.NO_PLAYER;
 							if (!SpacejackGameState.playerBottomFold && SpacejackGameState.playerWon == SpacejackConstant.NO_PLAYER && bottomTotal > leftTotal && bottomTotal > topTotal && bottomTotal > rightTotal)
 							{

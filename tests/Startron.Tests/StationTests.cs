@@ -474,6 +474,23 @@ namespace Startron.Tests
         }
 
         [Fact]
+        public void ABustedHandThatStaysInLosesToALowerLiveOne()
+        {
+            // The bottom player holds 10 + 10 + 5 = 25 and calls every bet; left bets on 20.
+            Input input = Table(new byte[] { 35, 48, 4 }, new byte[] { 9, 10 }, new byte[] { 22, 18 }, new byte[] { 24, 17 });
+            for (int i = 0; i < 8 && SpacejackGameState.mode == SpacejackConstant.BET; i++)
+            {
+                input.pKey = SpacejackGameState.playerBetting == SpacejackConstant.BOTTOM_PLAYER;
+                Pass(input);
+            }
+            input.pKey = false;
+            Assert.False(SpacejackGameState.playerBottomFold);
+            Assert.Equal(SpacejackConstant.REVEAL, SpacejackGameState.mode);
+            Pass(input);
+            Assert.Equal(SpacejackConstant.LEFT_PLAYER, SpacejackGameState.playerWon);
+        }
+
+        [Fact]
         public void TotalsCountEachAceAsOneOrEleven()
         {
             MiniGameUtil.ResetSpacejack();
