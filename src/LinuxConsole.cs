@@ -15,9 +15,8 @@ namespace Startron
         private static bool ended;
 
         /// <summary>
-        /// Throws when the terminal has fewer rows than asked, unless the game is already squished,
-        /// so Program.cs can retry with 50 rows. A size that reads 0 (no terminal) is accepted. A
-        /// terminal narrower than the width only loses its right-hand columns.
+        /// Throws when the terminal has fewer rows or columns than asked, so Program.cs can retry
+        /// with 50 rows. A size that reads 0 (no terminal) is accepted.
         /// </summary>
         public static void SetupConsole(int width, int height)
         {
@@ -28,16 +27,18 @@ namespace Startron
             }
 
             int rows = 0;
+            int columns = 0;
             try
             {
                 rows = Console.WindowHeight;
+                columns = Console.WindowWidth;
             }
             catch (Exception)
             {
             }
-            if (rows > 0 && rows < height && !GameState.squished)
+            if ((rows > 0 && rows < height) || (columns > 0 && columns < width))
             {
-                throw new InvalidOperationException("The terminal has " + rows + " rows; " + height + " are needed.");
+                throw new InvalidOperationException("The terminal is " + columns + "x" + rows + "; " + width + "x" + height + " is needed.");
             }
 
             Console.OutputEncoding = new UTF8Encoding(false);
@@ -48,9 +49,8 @@ namespace Startron
             if (!started)
             {
                 started = true;
-                // A crash or a kill never reaches End() in Program.cs, so the terminal is given
-                // back here as well.
-                AppDomain.CurrentDomain.ProcessExit += (sender, e) => End();
+                // A crash never reaches End() in Program.cs, so the terminal is given back here
+                // as well.
                 AppDomain.CurrentDomain.UnhandledException += (sender, e) => End();
             }
         }

@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Threading;
 using System.Threading.Tasks;
@@ -201,16 +202,15 @@ namespace Startron.Tests
         }
 
         [Fact]
-        public void TheSquishedTerminalIsSetUpAndGivenBack()
+        public void TheTerminalIsSetUpAndGivenBack()
         {
-            // Once squished, a short terminal is accepted: there is no smaller size to fall back to.
-            GameState.squished = true;
+            // One column and one row fit whatever size the test host reads.
             TextWriter console = Console.Out;
             StringWriter output = new StringWriter();
             Console.SetOut(output);
             try
             {
-                LinuxConsole.SetupConsole(120, 60);
+                LinuxConsole.SetupConsole(1, 1);
                 Assert.Contains("\x1b[?1049h", output.ToString());
                 LinuxConsole.End();
                 Assert.EndsWith("\x1b[?1049l", output.ToString());
@@ -218,7 +218,26 @@ namespace Startron.Tests
             finally
             {
                 Console.SetOut(console);
-                GameState.squished = false;
+            }
+        }
+
+        [Fact]
+        public void ATerminalTooSmallEvenSquishedEndsTheGameSayingWhatItNeeds()
+        {
+            // The game runs in a 100 by 40 pseudo terminal: it tries 60 rows, then 50, then ends.
+            ProcessStartInfo start = new ProcessStartInfo("script", new[] { "-qec", "stty cols 100 rows 40; exec \"" + Environment.ProcessPath + "\" Startron.dll", "/dev/null" });
+            start.WorkingDirectory = AppContext.BaseDirectory;
+            start.RedirectStandardInput = start.RedirectStandardOutput = true;
+            using (Process game = Process.Start(start))
+            {
+                Task<string> output = game.StandardOutput.ReadToEndAsync();
+                bool ended = game.WaitForExit(30000);
+                if (!ended)
+                {
+                    game.Kill(true);
+                }
+                Assert.True(ended);
+                Assert.Contains("The terminal is 100x40; 120x50 is needed.", output.Result);
             }
         }
 
