@@ -139,6 +139,7 @@ namespace Startron
                 else if (input.oKey && GameState.mineTick == 0)
                 {
                     GameState.location = GameState.AT;
+                    GameState.levelGround = 0;
                     entity.absentTime = GameState.cosmosClock;
                     GameState.buildMenuOpen = false;
                     foreach (Particle particle in GameState.particles)

@@ -181,6 +181,8 @@ namespace Startron.Tests
             Press(ref input.oKey);
             Assert.Equal(GameState.AT, GameState.location);
             Assert.Equal(42, moon.absentTime);
+            // In space the bridge shows no tile under the ship.
+            Assert.Equal(0, GameState.levelGround);
         }
 
         [Fact]
