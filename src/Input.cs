@@ -27,37 +27,16 @@ namespace Startron
         private bool otherKey;
 
         /// <summary>
-        /// Reads keys for as long as the program runs. Where standard input is not a terminal
-        /// (redirected), characters are read from Console.In instead. The mode is only the one
-        /// at start and is not used.
+        /// Reads keys for as long as the program runs. The mode is only the one at start and is
+        /// not used.
         /// </summary>
         public void Update(byte mode)
         {
-            bool redirected = Console.IsInputRedirected;
             while (true)
             {
                 try
                 {
-                    if (redirected)
-                    {
-                        int c = Console.In.Read();
-                        if (c < 0)
-                        {
-                            Thread.Sleep(100);
-                        }
-                        else
-                        {
-                            AddKey(FromCharacter((char)c));
-                        }
-                    }
-                    else
-                    {
-                        AddKey(Console.ReadKey(true));
-                    }
-                }
-                catch (InvalidOperationException)
-                {
-                    redirected = true;
+                    AddKey(Console.ReadKey(true));
                 }
                 catch (Exception)
                 {
@@ -203,37 +182,6 @@ namespace Startron
                 case (char)127: backSpaceKey = true; break;
                 default: otherKey = true; break;
             }
-        }
-
-        /// <summary>
-        /// Key event for a character read from redirected input. Arrow keys can't be told apart
-        /// there.
-        /// </summary>
-        private static ConsoleKeyInfo FromCharacter(char c)
-        {
-            ConsoleKey key = ConsoleKey.None;
-            char lower = char.ToLowerInvariant(c);
-            if (lower >= 'a' && lower <= 'z')
-            {
-                key = ConsoleKey.A + (lower - 'a');
-            }
-            else if (c == '\r' || c == '\n')
-            {
-                key = ConsoleKey.Enter;
-            }
-            else if (c == (char)27)
-            {
-                key = ConsoleKey.Escape;
-            }
-            else if (c == '\b' || c == (char)127)
-            {
-                key = ConsoleKey.Backspace;
-            }
-            else if (c == ' ')
-            {
-                key = ConsoleKey.Spacebar;
-            }
-            return new ConsoleKeyInfo(c, key, c >= 'A' && c <= 'Z', false, false);
         }
     }
 }

@@ -20,14 +20,8 @@ namespace Startron
         {
             return new Task(() =>
             {
-                try
-                {
-                    SaveConfig();
-                    SaveCosmos(GameState.cosmosName);
-                }
-                catch (Exception)
-                {
-                }
+                SaveConfig();
+                SaveCosmos(GameState.cosmosName);
             });
         }
 

@@ -102,6 +102,42 @@ namespace Startron.Tests
         }
 
         [Fact]
+        public void TheIntroEndsOnTheMenuOnAKeyOrAfterItsLastSlide()
+        {
+            Input input = new Input();
+            GameState.mode = MenuState.INTRO;
+            GameState.introSlide = 0;
+            input.AddKey(Key('x', ConsoleKey.X));
+            input.Reset();
+            game.Process(input);
+            game.Process(input);
+            Assert.Equal(MenuState.MENU, GameState.mode);
+
+            // With no key, the second-to-last slide gives way to the last, which shows for its
+            // time of 3 frames (made short here) and then gives way to the menu.
+            int last = Resource.introSlides.Length - 1;
+            short before = Resource.introSlides[last - 1].displayFor, shown = Resource.introSlides[last].displayFor;
+            Resource.introSlides[last - 1].displayFor = Resource.introSlides[last].displayFor = 3;
+            GameState.mode = MenuState.INTRO;
+            GameState.introSlide = (byte)(last - 1);
+            int frames = 0;
+            for (int i = 0; i < 40 && GameState.mode == MenuState.INTRO; i++)
+            {
+                Thread.Sleep(100);
+                game.Process(input);
+                if (GameState.introSlide == last)
+                {
+                    frames++;
+                }
+            }
+            Resource.introSlides[last - 1].displayFor = before;
+            Resource.introSlides[last].displayFor = shown;
+            Assert.Equal(MenuState.MENU, GameState.mode);
+            Assert.Equal(last + 1, GameState.introSlide);
+            Assert.InRange(frames, 4, 8);
+        }
+
+        [Fact]
         public void EscapeOnTheMenuEndsTheProgram()
         {
             Input input = new Input();

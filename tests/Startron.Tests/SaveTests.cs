@@ -149,7 +149,7 @@ namespace Startron.Tests
                     }
                     else
                     {
-                        Assert.Contains(ground, t => t >= 2 && t <= 13);
+                        Assert.Contains(ground, t => TileUtil.TileIsMinable(t));
                     }
                 }
             }

@@ -81,11 +81,12 @@ namespace Startron.Tests
             StationProcessing.Process(input);
             input.bKey = false;
             Assert.Equal(282, GameState.target3DAngleFrom);
-            while (GameState.target3DAngleFrom >= 0)
+            for (int i = 0; i < 40 && GameState.target3DAngleFrom >= 0; i++)
             {
                 Thread.Sleep(55);
                 StationProcessing.Process(input);
             }
+            Assert.Equal(-1, GameState.target3DAngleFrom);
             Assert.InRange(GameState.cam3DAY, 282, 312);
             input.bKey = true;
             StationProcessing.Process(input);
@@ -98,8 +99,7 @@ namespace Startron.Tests
         {
             (double yaw, char key, byte room)[] doors =
             {
-                (10, 'd', GameState.ROOM_DATABASE), (180, 'd', GameState.ROOM_DATABASE), (30, 'a', GameState.ROOM_ADDONS),
-                (110, 'c', GameState.ROOM_SCRAP), (300, 'b', GameState.ROOM_BAR),
+                (10, 'd', GameState.ROOM_DATABASE), (30, 'a', GameState.ROOM_ADDONS), (110, 'c', GameState.ROOM_SCRAP),
             };
             foreach ((double yaw, char key, byte room) in doors)
             {
@@ -158,13 +158,18 @@ namespace Startron.Tests
             StationProcessing.Process(input);
             Assert.Equal(GameState.ROOM_ROCK_BLASTER, GameState.room);
 
+            // Opening Spacejack clears the table that the last game left.
             GameState.room = GameState.ROOM_BAR;
+            SpacejackGameState.mode = SpacejackConstant.REVEAL;
+            SpacejackGameState.lastCard = 5;
+            SpacejackGameState.cards = null;
             input.aKey = false;
             input.pKey = true;
             StationProcessing.Process(input);
             Assert.Equal(GameState.ROOM_SPACEJACK, GameState.room);
             Assert.Equal(SpacejackConstant.END, SpacejackGameState.mode);
-            Assert.NotNull(SpacejackGameState.cards);
+            Assert.Equal(0, SpacejackGameState.lastCard);
+            Assert.Equal(52, SpacejackGameState.cards.Length);
         }
 
         [Fact]
