@@ -115,7 +115,7 @@ namespace Startron
             if (typing)
             {
                 // Letters, Space and Backspace edit the log line and are not commands.
-                if (key.Key == ConsoleKey.Backspace || c == '\b' || c == (char)127)
+                if (key.Key == ConsoleKey.Backspace)
                 {
                     if (GameState.typedString.Length > 0)
                     {
@@ -177,9 +177,6 @@ namespace Startron
                 case 'z': zKey = true; break;
                 case '+': plusKey = true; break;
                 case '-': minusKey = true; break;
-                case ' ': spaceKey = true; break;
-                case '\b':
-                case (char)127: backSpaceKey = true; break;
                 default: otherKey = true; break;
             }
         }
