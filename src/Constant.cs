@@ -101,8 +101,7 @@ namespace Startron
         };
 
         /// <summary>
-        /// Rows of {item id, largest amount + 1, cumulative threshold out of 100}. A roll of 0
-        /// gives nothing.
+        /// Rows of {item id, largest amount + 1, cumulative threshold out of 100}.
         /// </summary>
         public static byte[,] MATERIAL_LOOT_TABLE = new byte[,]
         {

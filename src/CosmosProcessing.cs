@@ -89,13 +89,13 @@ namespace Startron
                         {
                             GameUtil.SendTransmission(5, GameState.inSystem, GameState.text.GetText("beeboopWelcome"));
                         }
+                        GameState.visitedSystems++;
+                        if (GameState.visitedSystems == 64)
+                        {
+                            GameState.headline = GameState.text.GetText("eventGrogReveal");
+                        }
                     }
                     sys.visited = true;
-                    GameState.visitedSystems++;
-                    if (GameState.visitedSystems == 64)
-                    {
-                        GameState.headline = GameState.text.GetText("eventGrogReveal");
-                    }
                 }
                 else if (input.fKey && GameState.systemAvailable)
                 {

@@ -66,7 +66,9 @@ namespace Startron
                 }
                 else if (input.gKey || input.spaceKey)
                 {
-                    // The ship then flies toward this entity in the movement update.
+                    // The ship then flies toward this entity in the movement update. A new target
+                    // is not yet near, whatever body the ship was at.
+                    if (GameState.inEntity != GameState.targetEntity) GameState.bodyAvailable = false;
                     GameState.inEntity = GameState.targetEntity;
                 }
                 else if (input.oKey)
@@ -157,7 +159,7 @@ namespace Startron
                 if (input.gKey && GameState.bodyAvailable && AttributeUtil.Contains(GameState.addons, 1))
                 {
                     Entity ent = GameUtil.GetCurrentEntity(sys);
-                    if (ent.type == 5)
+                    if (ent != null && ent.type == 5)
                     {
                         // The slot is nulled rather than removed, so the array length stays the
                         // same and every loop must skip null entries.
@@ -176,13 +178,13 @@ namespace Startron
                             {
                                 int probability = random.Next(100);
                                 byte cmpProbability = 0;
-                                // Column 2 holds rising thresholds. A roll between the previous
-                                // row's threshold and this row's gives the item in column 0.
+                                // Column 2 holds rising thresholds. A roll from the previous row's
+                                // threshold up to below this row's gives the item in column 0.
                                 // Random.Next(1, max) excludes max, so a column 1 value of 5 gives
                                 // 1 to 4.
                                 for (int b = 0; b < Constant.MATERIAL_LOOT_TABLE.GetLength(0); b++)
                                 {
-                                    if ((probability > cmpProbability) && (probability < Constant.MATERIAL_LOOT_TABLE[b, 2]))
+                                    if ((probability >= cmpProbability) && (probability < Constant.MATERIAL_LOOT_TABLE[b, 2]))
                                     {
                                         InventoryUtil.Give(GameState.inventory, Constant.MATERIAL_LOOT_TABLE[b, 0], (short)random.Next(1, (int)Constant.MATERIAL_LOOT_TABLE[b, 1]));
                                     }
@@ -306,7 +308,7 @@ namespace Startron
                                     if (random.Next(200) == 0)
                                     {
                                         int target = random.Next(sys.entities.Length);
-                                        if ((target < (sys.entities.Length - 1)) && (target != pos))
+                                        if (target != pos)
                                         {
                                             entity.target = sys.entities[target];
                                         }
@@ -335,7 +337,7 @@ namespace Startron
                                     if ((entity.x >= (entity.target.x - 9)) && (entity.x <= (entity.target.x + 9)) && (entity.y >= (entity.target.y - 9)) && (entity.y <= (entity.target.y + 9)) && (random.Next(200) == 0))
                                     {
                                         int target = random.Next(sys.entities.Length);
-                                        if ((target < (sys.entities.Length - 1)) && (target != pos))
+                                        if (target != pos)
                                         {
                                             entity.target = sys.entities[target];
                                         }

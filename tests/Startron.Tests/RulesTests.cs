@@ -71,6 +71,7 @@ namespace Startron.Tests
         [Fact]
         public void GalaxyArrowFollowsALinkAndEnteringSendsTheWelcomeOnce()
         {
+            GameState.visitedSystems = 0;
             GameState.cosmosPosX = 0;
             GameState.cosmosPosY = 0;
             GameState.systemAvailable = true;
@@ -91,6 +92,7 @@ namespace Startron.Tests
             GameState.systemAvailable = true;
             CosmosProcessing.Process(new Input { iKey = true });
             Assert.Single(GameState.transmissions);
+            Assert.Equal(1, GameState.visitedSystems);
         }
 
         [Fact]
@@ -103,11 +105,18 @@ namespace Startron.Tests
             Assert.Equal(1, GameState.targetEntity);
 
             AttributeUtil.Add(GameState.addons, 1);
+            GameState.inEntity = 1;
             GameState.bodyAvailable = true;
             SystemProcessing.Process(new Input { gKey = true });
             Assert.Null(GameState.systems[0].entities[1]);
             Assert.True(GameState.inventory[0, 1] > 0 || AttributeUtil.Contains(GameState.collectibles, 242));
             Assert.Null(GameUtil.GetCurrentEntity());
+
+            // G on the emptied slot while still at another body.
+            GameState.inEntity = 2;
+            GameState.bodyAvailable = true;
+            SystemProcessing.Process(new Input { gKey = true });
+            Assert.Equal(1, GameState.inEntity);
 
             SystemProcessing.Process(new Input { oKey = true });
             Assert.Equal(0, GameState.location);
