@@ -9,7 +9,7 @@ namespace Startron
     /// </summary>
     static class BodyProcessing
     {
-        // Plain ground, put back where a road, wire or refinery is taken down.
+        // Plain ground, put back where a road or wire is taken down.
         private const byte PLAIN_GROUND = 11;
         // An empty cell of the structure layer.
         private const byte EMPTY = 15;
@@ -235,8 +235,8 @@ namespace Startron
         /// <summary>
         /// Builds the chosen tile under the ship, on a cell with ground and nothing built, when the
         /// inventory holds every resource (or building is unlimited), and takes the resources.
-        /// Roads, wires and the refinery are built into the ground layer (the story looks for the
-        /// refinery there); the other buildings stand on the structure layer.
+        /// Roads and wires are built into the ground layer; the buildings stand on the structure
+        /// layer.
         /// </summary>
         private static void Build(Entity entity, int x, int y, int height)
         {
@@ -260,7 +260,7 @@ namespace Startron
                 }
             }
 
-            if (template.tile == 184 || template.tile == 196 || template.tile == 107)
+            if (template.tile == 184 || template.tile == 196)
             {
                 entity.map[x, y] = template.tile;
             }
@@ -333,7 +333,7 @@ namespace Startron
 
                     // Powered mines, refineries and yards produce; staffed from a road they also
                     // add science. Each colony draws tourists.
-                    byte building = ground == 107 ? ground : map[x, y + height];
+                    byte building = map[x, y + height];
                     if (building == 105 || building == 107 || building == 108)
                     {
                         if (Strongest(map, x, y, height, true) > 0)

@@ -105,8 +105,9 @@ namespace Startron
                     {
                         for (int y = 0; y < halfHeight; y++)
                         {
-                            // The refinery is looked for in the lower half of the map.
-                            if (entity.map[x, y] == 107)
+                            // The refinery is looked for in the lower half of the map, the
+                            // structure layer, where the mine is found too.
+                            if (entity.map[x, y + halfHeight] == 107)
                             {
                                 foundRefinery = true;
                             }

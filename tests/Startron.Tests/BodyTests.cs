@@ -52,6 +52,7 @@ namespace Startron.Tests
             GameState.mineTick = 0;
             GameState.inventory = new short[32, 2];
             GameState.poweredMineFlag = false;
+            GameState.storyPoint = 0;
             GameState.bodyPosX = GameState.bodyPosY = 0;
             GameState.flipSide = false;
         }
@@ -124,6 +125,16 @@ namespace Startron.Tests
             Press(ref input.enterKey);
             Assert.Equal(105, moon.map[10, 48]);
             Assert.Equal(0, InventoryUtil.GetAmount(GameState.inventory, mine.resources[0, 0]));
+
+            // A refinery beside it stands on the structure layer too, where stage 4 of the story
+            // finds it.
+            GameState.buildUnlimited = true;
+            GameState.buildChoice = 4;
+            GameState.storyPoint = 4;
+            MoveOver(11, 16);
+            Press(ref input.enterKey);
+            StoryProcessing.Process();
+            Assert.Equal(5, GameState.storyPoint);
         }
 
         [Fact]
