@@ -207,8 +207,8 @@ namespace Startron
 
             if(screenXStart == screenXEnd)
             {
-                // A single point is stored without a bounds check or a depth test.
-                if(screenYStart == screenYEnd)
+                // A single point on screen and nearer than the stored face is stored as it is.
+                if(screenYStart == screenYEnd && screenXStart >= 0 && screenXStart < screenWidth && screenYEnd < depthBufferLocal[screenXStart, 0])
                 {
                     depthBufferLocal[screenXStart, 0] = screenYEnd;
                     depthBufferLocal[screenXStart, 1] = 0;

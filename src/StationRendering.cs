@@ -144,11 +144,10 @@ namespace Startron
                                     bRelativeDrawZ = -b.y;
                                 }
                                 // Three strokes one column apart give a thick line, the left one
-                                // in the light colour and the other two in the dark. Their end x
-                                // is fixed at the screen width rather than b's projected x.
-                                Graphics3DUtil.DrawLine(line.lightColour, a.drawX - 1, (int)(GameState.screenHeight - (a.drawY + aRelativeDrawZ - GameState.cam3DY) * 2), GameState.screenWidth - 1, (int)(GameState.screenHeight - (b.drawY + bRelativeDrawZ - GameState.cam3DY) * 2));
-                                Graphics3DUtil.DrawLine(line.darkColour, a.drawX, (int)(GameState.screenHeight - (a.drawY + aRelativeDrawZ - GameState.cam3DY) * 2), GameState.screenWidth, (int)(GameState.screenHeight - (b.drawY + bRelativeDrawZ - GameState.cam3DY) * 2));
-                                Graphics3DUtil.DrawLine(line.darkColour, a.drawX + 1, (int)(GameState.screenHeight - (a.drawY + aRelativeDrawZ - GameState.cam3DY) * 2), GameState.screenWidth + 1, (int)(GameState.screenHeight - (b.drawY + bRelativeDrawZ - GameState.cam3DY) * 2));
+                                // in the light colour and the other two in the dark.
+                                Graphics3DUtil.DrawLine(line.lightColour, a.drawX - 1, (int)(GameState.screenHeight - (a.drawY + aRelativeDrawZ - GameState.cam3DY) * 2), b.drawX - 1, (int)(GameState.screenHeight - (b.drawY + bRelativeDrawZ - GameState.cam3DY) * 2));
+                                Graphics3DUtil.DrawLine(line.darkColour, a.drawX, (int)(GameState.screenHeight - (a.drawY + aRelativeDrawZ - GameState.cam3DY) * 2), b.drawX, (int)(GameState.screenHeight - (b.drawY + bRelativeDrawZ - GameState.cam3DY) * 2));
+                                Graphics3DUtil.DrawLine(line.darkColour, a.drawX + 1, (int)(GameState.screenHeight - (a.drawY + aRelativeDrawZ - GameState.cam3DY) * 2), b.drawX + 1, (int)(GameState.screenHeight - (b.drawY + bRelativeDrawZ - GameState.cam3DY) * 2));
                             }
                         }
                     }
@@ -404,7 +403,7 @@ namespace Startron
                 else GeneralDrawUtil.DrawMultilineText(transmission.text, 12, 14);
             }
             // The counter shows a one-based position out of the total.
-            if (GameState.transmissions.Count > 0)
+            if (GameState.transmissions != null && GameState.transmissions.Count > 0)
             {
                 GeneralDrawUtil.DrawText((GameState.viewingTransmission + 1).ToString() + GameState.text.GetText("of") + GameState.transmissions.Count, 11, 17 + length);
                 GeneralDrawUtil.DrawRightText(GameState.text.GetText("scrollTransmissions"), 65, 17 + length);

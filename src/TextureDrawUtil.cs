@@ -106,7 +106,7 @@ namespace Startron
                         drawCeiling = false;
                     }
 
-                    DrawTextureShard(drawCeiling, drawCeiling, Resource.textures[depthBuffer[x, 2]], x, depthBuffer[x, 0], screenHeight - depthBuffer[x, 0], depthBuffer[x, 1], depthBuffer[x, 3]);
+                    DrawTextureShard(drawCeiling, true, Resource.textures[depthBuffer[x, 2]], x, depthBuffer[x, 0], screenHeight - depthBuffer[x, 0], depthBuffer[x, 1], depthBuffer[x, 3]);
                 }
                 if (alphaDepthBuffer[x, 0] < 999 && alphaDepthBuffer[x, 0] < depthBuffer[x, 0])
                 {
@@ -186,9 +186,8 @@ namespace Startron
 
             if (startX == endX)
             {
-                if (startY == endY)
+                if (startY == endY && startX >= 0 && startX < screenWidth && endY < buffer[startX, 0])
                 {
-                    // This branch writes without checking bounds or depth.
                     buffer[startX, 0] = endY;
                     buffer[startX, 1] = 0;
                     buffer[startX, 2] = textureIndex;

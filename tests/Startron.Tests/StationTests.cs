@@ -18,7 +18,7 @@ namespace Startron.Tests
             GameState.inEntity = -1;
             GameState.perspective = 0;
             GameState.room = GameState.ROOM_PROMENADE;
-            GameState.cam3DAY = 0;
+            GameState.cam3DAY = GameState.cam3DX = GameState.cam3DZ = 0;
             GameState.target3DAngleFrom = GameState.target3DAngleTo = -1;
             GameState.menuChoice = 0;
             GameState.currentMenu = null;
@@ -331,6 +331,34 @@ namespace Startron.Tests
             input.lKey = true;
             StationProcessing.Process(input);
             Assert.Equal(GameState.ROOM_BAR, GameState.room);
+        }
+
+        [Fact]
+        public void AnEdgeLineOfThePromenadeEndsAtItsSecondNode()
+        {
+            // Two nodes 10 ahead of the camera and 2 to either side project to about columns 31
+            // and 89.
+            new Game(120, 60);
+            Map3D station = GameState.currentMap;
+            GameState.currentMap = new Map3D(2, 0, 1, false, true);
+            GameState.currentMap.AddNode(-0.5, 0, 2.5);
+            GameState.currentMap.AddNode(0.5, 0, 2.5);
+            GameState.currentMap.AddLine(true, 0, 1, 7, 8);
+            Dispose();
+            GeneralDrawUtil.CreateScreen(120, 60);
+            StationRendering.Draw3D();
+            GameState.currentMap = station;
+
+            bool Drawn(int x)
+            {
+                for (int y = 0; y < GameState.screenHeight; y++)
+                {
+                    if (GeneralDrawUtil.screen[x, y].Character != ' ') return true;
+                }
+                return false;
+            }
+            Assert.True(Drawn(60));
+            Assert.False(Drawn(100));
         }
 
         private static Card[] Hand(params byte[] faces)
