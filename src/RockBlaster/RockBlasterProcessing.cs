@@ -172,12 +172,12 @@ namespace Startron.RockBlaster
 
                             foreach (Bullet bullet in RockBlasterGameState.bullets)
                             {
-                                if (bullet != null && bullet.ticks > 0 && bullet.x >= rock.x - diameter && bullet.x <= rock.x + diameter && bullet.y >= rock.y - diameter && bullet.y <= rock.y + diameter)
+                                if (bullet != null && bullet.ticks > 0 && rock.health > 0 && bullet.x >= rock.x - diameter && bullet.x <= rock.x + diameter && bullet.y >= rock.y - diameter && bullet.y <= rock.y + diameter)
                                 {
-                                    // Dropping from health 5 to 4 is the point where a big rock
+                                    // Dropping from health 6 to 5 is the point where a big rock
                                     // becomes small; that hit spawns an extra small rock at its
                                     // position and scores the big-rock bonus.
-                                    if (rock.health == RockBlasterConstant.ROCK_BLASTER_BIG_ROCK_THRESHOLD)
+                                    if (rock.health == RockBlasterConstant.ROCK_BLASTER_BIG_ROCK_THRESHOLD + 1)
                                     {
                                         SpawnRock((int)rock.x, (int)rock.y);
                                         RockBlasterGameState.points += RockBlasterConstant.ROCK_BLASTER_BIG_ROCK_POINTS;

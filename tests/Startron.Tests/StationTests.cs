@@ -301,7 +301,7 @@ namespace Startron.Tests
             // A big rock on the verge of splitting, straight above the ship.
             RockBlasterGameState.shipX = 40;
             RockBlasterGameState.shipY = 30;
-            RockBlasterGameState.rocks[0] = new Rock(40, 24, 0, 0, 0, 0, RockBlasterConstant.ROCK_BLASTER_BIG_ROCK_THRESHOLD);
+            RockBlasterGameState.rocks[0] = new Rock(40, 24, 0, 0, 0, 0, RockBlasterConstant.ROCK_BLASTER_BIG_ROCK_THRESHOLD + 1);
             RockBlasterGameState.lastRock = 1;
             input.spaceKey = true;
             StationProcessing.Process(input);
@@ -313,7 +313,7 @@ namespace Startron.Tests
                 StationProcessing.Process(input);
             }
             Assert.Equal(RockBlasterConstant.ROCK_BLASTER_BIG_ROCK_POINTS, RockBlasterGameState.points);
-            Assert.Equal(4, RockBlasterGameState.rocks[0].health);
+            Assert.Equal(RockBlasterConstant.ROCK_BLASTER_BIG_ROCK_THRESHOLD, RockBlasterGameState.rocks[0].health);
             Assert.Equal(RockBlasterConstant.ROCK_BLASTER_MINIMUM_HEALTH, RockBlasterGameState.rocks[1].health);
 
             // Flying into the rock ends the game; the score stays as the high score.
