@@ -84,9 +84,9 @@ namespace Startron {
                                 GameState.levelAir = 0;
                             }
                         }
-                        // Beaming uses `actualy + depth` with no bounds check, so the calculated
-                        // point must lie within the map. The reads above fall back to 0 when it
-                        // does not.
+                        // Beaming onto `actualy + depth` needs that point within the map, as the
+                        // reads above do; off the map there is no beam site.
+                        bool onMap = actualx >= 0 && actualx < current_entity.width && actualy >= 0 && actualy + depth < current_entity.height;
                         if (!GameState.keyLock) {
                             if (input.enterKey || input.spaceKey) {
                                 // A damage entry of 4 blocks beaming entirely, even when cargo is
@@ -97,7 +97,7 @@ namespace Startron {
                                     // Resource 97 placed on tile 103 turns that tile into 121 and
                                     // starts 8 supply ticks, rather than placing an ordinary
                                     // resource tile.
-                                    if (GameState.inventory[GameState.cargoChoice, 0] == 97 && current_entity.map[actualx, actualy + depth] == 103) {
+                                    if (onMap && GameState.inventory[GameState.cargoChoice, 0] == 97 && current_entity.map[actualx, actualy + depth] == 103) {
                                         current_entity.map[actualx, actualy + depth] = 121;
                                         InventoryUtil.Take(GameState.inventory, (byte) GameState.inventory[GameState.cargoChoice, 0]);
                                         TileUtil.ClearSupply(current_entity, actualx, actualy);
@@ -107,7 +107,7 @@ namespace Startron {
                                         if (current_entity.ratingScience == 0 && current_entity.ratingTourism == 0 && current_entity.ratingProduction == 0) {
                                             GameState.headline = GameState.text.GetText("eventColony") + current_entity.name;
                                         }
-                                    } else if (current_entity.map[actualx, actualy + depth] == 0 || current_entity.map[actualx, actualy + depth] == 15 || current_entity.map[actualx, actualy + depth] == 17) {
+                                    } else if (onMap && (current_entity.map[actualx, actualy + depth] == 0 || current_entity.map[actualx, actualy + depth] == 15 || current_entity.map[actualx, actualy + depth] == 17)) {
                                         current_entity.map[actualx, actualy + depth] = TileUtil.GetTileFromResource((byte) GameState.inventory[GameState.cargoChoice, 0]);
                                         InventoryUtil.Take(GameState.inventory, (byte) GameState.inventory[GameState.cargoChoice, 0]);
                                     } else {

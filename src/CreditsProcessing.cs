@@ -24,7 +24,7 @@ namespace Startron
                     GameState.creditsPosition2 = GameState.midScreenX;
                     GameState.creditsPosition1 = (short)(GameState.creditsPosition1 - 4);
                 }
-                else if (GameState.creditsPosition1 < -GameState.midScreenX)
+                else
                 {
                     if (GameState.creditsPosition2 > -GameState.midScreenX)
                     {

@@ -11,7 +11,7 @@ namespace Startron
         /// <summary>
         /// glibc value for the all-categories locale.
         /// </summary>
-        public const int LC_ALL = 0;
+        public const int LC_ALL = 6;
 
         /// <summary>
         /// Returns a pointer into glibc's own buffer. It is an IntPtr because a string return would

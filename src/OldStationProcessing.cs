@@ -81,6 +81,7 @@ namespace Startron {
                             GameState.room = 1;
                         } else {
                             GameState.menuChoice = 0;
+                            GameState.currentMenu = null;
                             GameState.room = 5;
                         }
                     } else {

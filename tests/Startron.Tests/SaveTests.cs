@@ -56,6 +56,8 @@ namespace Startron.Tests
             Input input = OnMenu();
             Press(input, i => i.gKey = true);
             WriteUtil.generationThread.Wait();
+            // A G before the finished task is replaced starts nothing.
+            Press(input, i => i.gKey = true);
             ReadUtil.CheckForCosmos(GameState.cosmosName);
             Assert.True(GameState.cosmosExists);
 
