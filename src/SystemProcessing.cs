@@ -154,8 +154,9 @@ namespace Startron
                     }
                 }
 
-                // This is not chained to the key branch above, so one G press both selects the
-                // target and loots. It requires addon 1 and a type 5 body.
+                // This is not chained to the key branch above, so at the targeted body one G press
+                // both selects it and loots; a new target is flown to first. It requires addon 1
+                // and a type 5 body.
                 if (input.gKey && GameState.bodyAvailable && AttributeUtil.Contains(GameState.addons, 1))
                 {
                     Entity ent = GameUtil.GetCurrentEntity(sys);
