@@ -166,8 +166,8 @@ namespace Startron {
                     // For example, with width 256 and angle 0, the lit columns run from 192 to
                     // 320. The two extra tests wrap that band across column 0 and column
                     // bodyWidth.
-                    var startDarkness = (int) ((360 - entity.angle - 90) / 360f * bodyWidth);
-                    var endDarkness = (int) ((360 - entity.angle + 90) / 360f * bodyWidth);
+                    var litStart = (int) ((360 - entity.angle - 90) / 360f * bodyWidth);
+                    var litEnd = (int) ((360 - entity.angle + 90) / 360f * bodyWidth);
 
                     if (entity.type == 3) {
                         switch (entity.subType) {
@@ -194,22 +194,22 @@ namespace Startron {
                         }
                     }
 
-                    // Only half of the map width is drawn. flipSide chooses which half, and shipX
+                    // Only half of the map width is drawn. flipSide chooses which half, and mapX
                     // is the map column that screen column x shows.
                     for (var x = 0; x < bodyWidth / 2; x++) {
-                        var shipX = x + (GameState.flipSide ? bodyWidth / 2 : 0);
+                        var mapX = x + (GameState.flipSide ? bodyWidth / 2 : 0);
                         for (var y = 0; y < bodyHeight; y++) {
-                            var tile = entity.map[shipX, y];
+                            var tile = entity.map[mapX, y];
                             if (tile >= 184 && tile <= 195) {
-                                SpaceDrawUtil.DrawConnector(entity.map[shipX, y], startX + x, startY + y, x, y, systemLit && (shipX > startDarkness && shipX < endDarkness || shipX > bodyWidth + startDarkness || shipX < endDarkness - bodyWidth), y > 0 && (TileUtil.ConnectsRoad(entity.map[shipX, y - 1]) || TileUtil.ConnectsRoad(entity.map[shipX, y + bodyHeight - 1])), shipX < bodyWidth - 1 && (TileUtil.ConnectsRoad(entity.map[shipX + 1, y]) || TileUtil.ConnectsRoad(entity.map[shipX + 1, y + bodyHeight])), y < bodyHeight - 1 && (TileUtil.ConnectsRoad(entity.map[shipX, y + 1]) || TileUtil.ConnectsRoad(entity.map[shipX, y + bodyHeight + 1])), shipX > 0 && (TileUtil.ConnectsRoad(entity.map[shipX - 1, y]) || TileUtil.ConnectsRoad(entity.map[shipX - 1, y + bodyHeight])));
+                                SpaceDrawUtil.DrawConnector(entity.map[mapX, y], startX + x, startY + y, x, y, systemLit && (mapX > litStart && mapX < litEnd || mapX > bodyWidth + litStart || mapX < litEnd - bodyWidth), y > 0 && (TileUtil.ConnectsRoad(entity.map[mapX, y - 1]) || TileUtil.ConnectsRoad(entity.map[mapX, y + bodyHeight - 1])), mapX < bodyWidth - 1 && (TileUtil.ConnectsRoad(entity.map[mapX + 1, y]) || TileUtil.ConnectsRoad(entity.map[mapX + 1, y + bodyHeight])), y < bodyHeight - 1 && (TileUtil.ConnectsRoad(entity.map[mapX, y + 1]) || TileUtil.ConnectsRoad(entity.map[mapX, y + bodyHeight + 1])), mapX > 0 && (TileUtil.ConnectsRoad(entity.map[mapX - 1, y]) || TileUtil.ConnectsRoad(entity.map[mapX - 1, y + bodyHeight])));
                             } else if (tile >= 196 && tile <= 203) {
-                                SpaceDrawUtil.DrawConnector(entity.map[shipX, y], startX + x, startY + y, x, y, systemLit && (shipX > startDarkness && shipX < endDarkness || shipX > bodyWidth + startDarkness || shipX < endDarkness - bodyWidth), y > 0 && (TileUtil.ConnectsWire(entity.map[shipX, y - 1]) || TileUtil.ConnectsWire(entity.map[shipX, y + bodyHeight - 1])), shipX < bodyWidth - 1 && (TileUtil.ConnectsWire(entity.map[shipX + 1, y]) || TileUtil.ConnectsWire(entity.map[shipX + 1, y + bodyHeight])), y < bodyHeight - 1 && (TileUtil.ConnectsWire(entity.map[shipX, y + 1]) || TileUtil.ConnectsWire(entity.map[shipX, y + bodyHeight + 1])), shipX > 0 && (TileUtil.ConnectsWire(entity.map[shipX - 1, y]) || TileUtil.ConnectsWire(entity.map[shipX - 1, y + bodyHeight])));
+                                SpaceDrawUtil.DrawConnector(entity.map[mapX, y], startX + x, startY + y, x, y, systemLit && (mapX > litStart && mapX < litEnd || mapX > bodyWidth + litStart || mapX < litEnd - bodyWidth), y > 0 && (TileUtil.ConnectsWire(entity.map[mapX, y - 1]) || TileUtil.ConnectsWire(entity.map[mapX, y + bodyHeight - 1])), mapX < bodyWidth - 1 && (TileUtil.ConnectsWire(entity.map[mapX + 1, y]) || TileUtil.ConnectsWire(entity.map[mapX + 1, y + bodyHeight])), y < bodyHeight - 1 && (TileUtil.ConnectsWire(entity.map[mapX, y + 1]) || TileUtil.ConnectsWire(entity.map[mapX, y + bodyHeight + 1])), mapX > 0 && (TileUtil.ConnectsWire(entity.map[mapX - 1, y]) || TileUtil.ConnectsWire(entity.map[mapX - 1, y + bodyHeight])));
                             } else {
-                                SpaceDrawUtil.DrawTile(entity.map[shipX, y], startX + x, startY + y, systemLit && (shipX > startDarkness && shipX < endDarkness || shipX > bodyWidth + startDarkness || shipX < endDarkness - bodyWidth));
+                                SpaceDrawUtil.DrawTile(entity.map[mapX, y], startX + x, startY + y, systemLit && (mapX > litStart && mapX < litEnd || mapX > bodyWidth + litStart || mapX < litEnd - bodyWidth));
                             }
 
-                            if (entity.map[shipX, y + bodyHeight] != 15 && entity.map[shipX, y + bodyHeight] != 0) {
-                                SpaceDrawUtil.DrawTile(entity.map[shipX, y + bodyHeight], startX + x, startY + y, systemLit && (shipX > startDarkness && shipX < endDarkness || shipX > bodyWidth + startDarkness || shipX < endDarkness - bodyWidth));
+                            if (entity.map[mapX, y + bodyHeight] != 15 && entity.map[mapX, y + bodyHeight] != 0) {
+                                SpaceDrawUtil.DrawTile(entity.map[mapX, y + bodyHeight], startX + x, startY + y, systemLit && (mapX > litStart && mapX < litEnd || mapX > bodyWidth + litStart || mapX < litEnd - bodyWidth));
                             }
                         }
                     }
@@ -273,16 +273,16 @@ namespace Startron {
             // Only type 3 bodies have clouds. Their lighting uses the same 180-degree band with a
             // fixed width of 256, so it matches DrawBody for that type.
             if (entity.type == 3) {
-                var startDarkness = (int) ((360 - entity.angle - 90) / 360f * 256);
-                var endDarkness = (int) ((360 - entity.angle + 90) / 360f * 256);
+                var litStart = (int) ((360 - entity.angle - 90) / 360f * 256);
+                var litEnd = (int) ((360 - entity.angle + 90) / 360f * 256);
 
                 foreach (var cloud in GameState.clouds) {
                     if (cloud != null) {
                         // The -4 and -2 offsets and the extra 128 when flipSide is set line cloud
                         // coordinates up with the half-map shown. When flipSide is not set, the y
                         // value is mirrored from 64.
-                        var shipX = cloud.x + (GameState.flipSide ? 128 : 0) - 4;
-                        GeneralDrawUtil.DrawCharacter(systemLit && (shipX > startDarkness && shipX < endDarkness || shipX > 256 + startDarkness || shipX < endDarkness - 256) ? (short) 15 : (short) 8, cloud.big ? '█' : '■', cloud.x + 64 - GameState.bodyPosX - 128 - 4, (GameState.flipSide ? cloud.y : 64 - cloud.y) - GameState.bodyPosY - 2);
+                        var mapX = cloud.x + (GameState.flipSide ? 128 : 0) - 4;
+                        GeneralDrawUtil.DrawCharacter(systemLit && (mapX > litStart && mapX < litEnd || mapX > 256 + litStart || mapX < litEnd - 256) ? (short) 15 : (short) 8, cloud.big ? '█' : '■', cloud.x + 64 - GameState.bodyPosX - 128 - 4, (GameState.flipSide ? cloud.y : 64 - cloud.y) - GameState.bodyPosY - 2);
                     }
                 }
             }

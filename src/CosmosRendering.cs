@@ -15,15 +15,15 @@ namespace Startron {
         }
 
         private static void DrawStars() {
-            // lat goes up once per column and once per cell, so it acts as a fixed pseudo-random
-            // value per position. Only one star-field cell in 13 is drawn, and lat also picks that
+            // counter goes up once per column and once per cell, so it acts as a fixed pseudo-random
+            // value per position. Only one star-field cell in 13 is drawn, and counter also picks that
             // cell's glyph and colour.
-            var lat = 0;
+            var counter = 0;
             for (short x = 0; x < GameState.screenWidth; x++) {
-                lat++;
+                counter++;
                 for (short y = 0; y < GameState.screenHeight; y++) {
-                    lat++;
-                    if (stars[x, y] > 0 && lat % 13 == 0) {
+                    counter++;
+                    if (stars[x, y] > 0 && counter % 13 == 0) {
                         var xPos = x - GameState.cosmosPosX;
                         var yPos = y - GameState.cosmosPosY;
 
@@ -45,7 +45,7 @@ namespace Startron {
                             yPos -= GameState.screenHeight;
                         }
 
-                        GeneralDrawUtil.DrawCharacter(GetGalaxyColour(lat % 8), 0, GetGalaxyCharacter(lat % 10), xPos, yPos);
+                        GeneralDrawUtil.DrawCharacter(GetGalaxyColour(counter % 8), 0, GetGalaxyCharacter(counter % 10), xPos, yPos);
                     }
                 }
             }
@@ -66,8 +66,8 @@ namespace Startron {
             };
         }
 
-        private static short GetGalaxyColour(int typeCount) {
-            return typeCount switch {
+        private static short GetGalaxyColour(int counter) {
+            return counter switch {
                 1 => (short) 15,
                 2 => (short) 7,
                 3 => (short) 8,

@@ -227,16 +227,15 @@ namespace Startron
 
 
             // The y component is weighted by 4, which means y counts double in distance,
-            // consistent with the 2:1 cell aspect used elsewhere. Despite the name, this value is
-            // a squared distance and is never square-rooted.
-            float distSqroot = (GameState.systemPosX * GameState.systemPosX + GameState.systemPosY * GameState.systemPosY * 4);
+            // consistent with the 2:1 cell aspect used elsewhere.
+            float distSquared = (GameState.systemPosX * GameState.systemPosX + GameState.systemPosY * GameState.systemPosY * 4);
 
             System currentSystem = GameUtil.GetCurrentSystem();
             Entity currentEntity = GameUtil.GetCurrentEntity(currentSystem);
             
             if (currentEntity!=null)
             {
-                distSqroot = currentEntity.x * currentEntity.x + currentEntity.y * currentEntity.y * 4;
+                distSquared = currentEntity.x * currentEntity.x + currentEntity.y * currentEntity.y * 4;
                 // The centre wraps over four screen widths, while the stars wrap over two. The
                 // centre therefore moves at twice the star rate when the heading changes, giving
                 // parallax.
@@ -265,7 +264,7 @@ namespace Startron
             // The scale is 1000 divided by the squared distance, clamped to [0.2, 1]. For example,
             // a squared distance of 4000 gives 0.25, and 500 gives 1. A distance of zero gives
             // +Infinity, which the clamp reduces to 1.
-            float scale = 1000 / distSqroot;
+            float scale = 1000 / distSquared;
 
             if (scale > 1)
                 scale = 1;

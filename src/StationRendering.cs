@@ -57,12 +57,12 @@ namespace Startron
                     node.angleToNode = GameState.cam3DAY + Math.Atan2(GameState.cam3DX - node.x, node.z - GameState.cam3DZ) * 180 / Math.PI;
                     // The sine of the bearing places the node horizontally: a bearing of 90 puts
                     // it 150 columns left of the middle, -90 puts it 150 columns right.
-                    double speedUp = Math.Sin(node.angleToNode * Math.PI / 180);
-                    double sidewaysDivisor = 1 - speedUp * 0.1;
-                    node.drawX = (int)(GameState.midScreenX - speedUp * 150);
+                    double bearingSine = Math.Sin(node.angleToNode * Math.PI / 180);
+                    double heightScale = 1 - bearingSine * 0.1;
+                    node.drawX = (int)(GameState.midScreenX - bearingSine * 150);
                     // Height shrinks with the base-10 log of distance: at distance 1 it is 45, at
                     // 10 it is 20 and at 100 it is -5, which the next line clamps to 0.
-                    node.drawY = sidewaysDivisor * (45 - 25 * Math.Log10(Math.Sqrt((GameState.cam3DX - node.x) * (GameState.cam3DX - node.x) + (GameState.cam3DZ - node.z) * (GameState.cam3DZ - node.z))));
+                    node.drawY = heightScale * (45 - 25 * Math.Log10(Math.Sqrt((GameState.cam3DX - node.x) * (GameState.cam3DX - node.x) + (GameState.cam3DZ - node.z) * (GameState.cam3DZ - node.z))));
                     if (node.drawY < 0) node.drawY = 0;
                 }
                 // Only the first lastNode slots are projected; slots past that count are left with
@@ -172,9 +172,9 @@ namespace Startron
                     GeneralDrawUtil.DrawText(GameState.text.GetText("database"), GameState.midScreenX - 29, GameState.midScreenY - 9);
                     // Draws every row of the current database page; page must stay below the first
                     // dimension of the database array.
-                    for (int dad = 0; dad < GameState.text.database.GetLength(1); dad++)
+                    for (int row = 0; row < GameState.text.database.GetLength(1); row++)
                     {
-                        GeneralDrawUtil.DrawText(GameState.text.database[GameState.page, dad], GameState.midScreenX - 29, GameState.midScreenY - 7 + dad);
+                        GeneralDrawUtil.DrawText(GameState.text.database[GameState.page, row], GameState.midScreenX - 29, GameState.midScreenY - 7 + row);
                     }
                     // Page number is shown one-based, with the total taken from the page count.
                     GeneralDrawUtil.DrawRightText(GameState.text.GetText("page") + (GameState.page + 1) + GameState.text.GetText("of") + GameState.text.database.GetLength(0), GameState.midScreenX + 28, GameState.midScreenY + 8);

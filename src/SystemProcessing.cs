@@ -269,8 +269,8 @@ namespace Startron
                             }
                             // Groups the angle into steps of 30 centred on multiples of 30. For
                             // example, 44 gives 1 and 46 gives 2.
-                            int factor = (int)ProgramUtil.ATanFull(GameState.systemPosX - ent.x, ent.y - GameState.systemPosY);
-                            GameState.shipDirection = (byte)((factor + 15) / 30);
+                            int angle = (int)ProgramUtil.ATanFull(GameState.systemPosX - ent.x, ent.y - GameState.systemPosY);
+                            GameState.shipDirection = (byte)((angle + 15) / 30);
 
                             if (AttributeUtil.Contains(GameState.damages, 2))
                             {
