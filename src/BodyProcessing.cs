@@ -55,22 +55,22 @@ namespace Startron
                 else if (input.upKey)
                 {
                     GameState.bodyPosY--;
-                    GameState.shipDirection = 0;
+                    GameState.shipDirection = Constant.NORTH;
                 }
                 else if (input.downKey)
                 {
                     GameState.bodyPosY++;
-                    GameState.shipDirection = 2;
+                    GameState.shipDirection = Constant.SOUTH;
                 }
                 else if (input.rightKey)
                 {
                     GameState.bodyPosX++;
-                    GameState.shipDirection = 1;
+                    GameState.shipDirection = Constant.EAST;
                 }
                 else if (input.leftKey)
                 {
                     GameState.bodyPosX--;
-                    GameState.shipDirection = 3;
+                    GameState.shipDirection = Constant.WEST;
                 }
             }
 

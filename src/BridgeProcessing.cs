@@ -16,16 +16,16 @@ namespace Startron {
         public static void Process(Input input) {
             if (!GameState.keyLock) {
                 if (input.cKey) {
-                    GameState.perspective = 2;
+                    GameState.perspective = GameState.CARGOBAY;
                 }
                 if (input.eKey) {
-                    GameState.perspective = 1;
+                    GameState.perspective = GameState.ENGINEERING;
                 }
                 if (input.vKey || input.bKey) {
                     GameState.perspective = 0;
                 }
                 if (input.aKey) {
-                    GameState.perspective = 6;
+                    GameState.perspective = GameState.READYROOM;
                 }
                 if (input.rKey) {
                     GameState.transmissionsOpen = !GameState.transmissionsOpen;

@@ -5,10 +5,10 @@ namespace Startron {
     /// </summary>
     internal class CargoBayProcessing {
         public static void Process(Input input) {
-            if (GameState.location == 2) {
+            if (GameState.location == GameState.ORBITING) {
                 Entity current_entity = GameUtil.GetCurrentEntity();
                 // Repeats the outer location check, so it changes nothing.
-                if (GameState.location == 2) {
+                if (GameState.location == GameState.ORBITING) {
                     // Only types 1, 2 and 3 are handled, so the type-1 branch below is the one
                     // reached for the smallest map. The final else branch cannot be reached.
                     if (current_entity.type == 2 || current_entity.type == 3 || current_entity.type == 1) {
@@ -123,10 +123,10 @@ namespace Startron {
             }
             if (!GameState.keyLock) {
                 if (input.bKey) {
-                    GameState.perspective = 4;
+                    GameState.perspective = GameState.BRIDGE;
                     return;
                 } else if (input.eKey) {
-                    GameState.perspective = 1;
+                    GameState.perspective = GameState.ENGINEERING;
                     return;
                 } else if (input.vKey || input.cKey) {
                     GameState.perspective = 0;

@@ -38,7 +38,7 @@ namespace Startron
             GameState.systemPosX = GameState.systemPosY = 0;
             GameState.bodyPosX = GameState.bodyPosY = 0;
             GameState.flipSide = false;
-            GameState.shipDirection = 0;
+            GameState.shipDirection = Constant.NORTH;
             GameState.cosmosClock = 0;
             GameState.cosmosTick = 0;
             GameState.galaxyAngle = 0;
@@ -99,8 +99,8 @@ namespace Startron
             {
                 int from = random.Next(systems.Count);
                 int dir = random.Next(4);
-                int x = cellX[from] + (dir == 1 ? 1 : dir == 3 ? -1 : 0);
-                int y = cellY[from] + (dir == 0 ? -1 : dir == 2 ? 1 : 0);
+                int x = cellX[from] + (dir == Constant.EAST ? 1 : dir == Constant.WEST ? -1 : 0);
+                int y = cellY[from] + (dir == Constant.NORTH ? -1 : dir == Constant.SOUTH ? 1 : 0);
                 if (x < 0 || y < 0 || x >= GRID || y >= GRID || grid[x, y] > -1)
                 {
                     continue;
@@ -109,15 +109,15 @@ namespace Startron
                 int to = AddSystem(systems, cellX, cellY, grid, names, random, x, y);
                 switch (dir)
                 {
-                    case 0:
+                    case Constant.NORTH:
                         systems[from].n = to;
                         systems[to].s = from;
                         break;
-                    case 1:
+                    case Constant.EAST:
                         systems[from].e = to;
                         systems[to].w = from;
                         break;
-                    case 2:
+                    case Constant.SOUTH:
                         systems[from].s = to;
                         systems[to].n = from;
                         break;

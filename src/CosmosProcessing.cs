@@ -70,7 +70,7 @@ namespace Startron
                     SpaceDrawUtil.ClearCircleBuffer();
                     GameState.targetEntity = -1;
                     GameState.inEntity = -1;
-                    GameState.location = 1;
+                    GameState.location = GameState.AT;
                     GameState.centreScale = 1;
                     GameState.wormHoleTargetSystem = -1;
 
@@ -129,12 +129,12 @@ namespace Startron
                             if (GameState.cosmosPosX < sys.x)
                             {
                                 GameState.cosmosPosX++;
-                                GameState.shipDirection = 1;
+                                GameState.shipDirection = Constant.EAST;
                             }
                             else if (GameState.cosmosPosX > sys.x)
                             {
                                 GameState.cosmosPosX--;
-                                GameState.shipDirection = 3;
+                                GameState.shipDirection = Constant.WEST;
                             }
                         }
                         else
@@ -142,12 +142,12 @@ namespace Startron
                             if (GameState.cosmosPosY < sys.y)
                             {
                                 GameState.cosmosPosY++;
-                                GameState.shipDirection = 2;
+                                GameState.shipDirection = Constant.SOUTH;
                             }
                             else if (GameState.cosmosPosY > sys.y)
                             {
                                 GameState.cosmosPosY--;
-                                GameState.shipDirection = 0;
+                                GameState.shipDirection = Constant.NORTH;
                             }
                         }
 

@@ -9,7 +9,7 @@ namespace Startron
             // When keyLock is set, the credits end and the game goes to mode 3.
             if (GameState.keyLock)
             {
-                GameState.mode = 3;
+                GameState.mode = MenuState.MENU;
             }
 
             long millis = ProgramUtil.GetMillis();
@@ -35,11 +35,11 @@ namespace Startron
                         ReadUtil.CheckForCosmos(GameState.cosmosName);
                         if (GameState.cosmosExists)
                         {
-                            GameState.mode = 3;
+                            GameState.mode = MenuState.MENU;
                         }
                         else
                         {
-                            GameState.mode = 2;
+                            GameState.mode = MenuState.INTRO;
                         }
                     }
                 }

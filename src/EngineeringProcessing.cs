@@ -7,10 +7,10 @@ namespace Startron {
         public static void Process(Input input) {
             if (!GameState.keyLock) {
                 if (input.bKey) {
-                    GameState.perspective = 4;
+                    GameState.perspective = GameState.BRIDGE;
                     return;
                 } else if (input.cKey) {
-                    GameState.perspective = 2;
+                    GameState.perspective = GameState.CARGOBAY;
                     return;
                 } else if (input.vKey || input.eKey) {
                     GameState.perspective = 0;

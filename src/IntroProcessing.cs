@@ -10,7 +10,7 @@ namespace Startron
             // When keyLock is set, the intro ends and the game goes to mode 3.
             if (GameState.keyLock)
             {
-                GameState.mode = 3;
+                GameState.mode = MenuState.MENU;
             }
 
             long millis = ProgramUtil.GetMillis();
@@ -20,7 +20,7 @@ namespace Startron
                 GameState.introFrame++;
                 if (GameState.introSlide >= Resource.introSlides.Length)
                 {
-                    GameState.mode = 3;
+                    GameState.mode = MenuState.MENU;
                 }
                 else if (frameCount > Resource.introSlides[GameState.introSlide].displayFor)
                 {

@@ -38,7 +38,7 @@ namespace Startron
                             GameState.selectingLanguage = false;
                             if (ReadUtil.LoadCosmos(GameState.cosmosName))
                             {
-                                GameState.mode = 4;
+                                GameState.mode = MenuState.GAME;
                             }
                             else
                             {
@@ -61,7 +61,7 @@ namespace Startron
                             GameState.selectingLanguage = false;
                             if (ReadUtil.LoadCosmos(GameState.cosmosName))
                             {
-                                GameState.mode = 4;
+                                GameState.mode = MenuState.GAME;
                             }
                             else
                             {

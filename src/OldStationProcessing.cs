@@ -12,60 +12,60 @@ namespace Startron {
 
         public static void Process(Input input) {
             System current_system = GameUtil.GetCurrentSystem();
-            // Neutral means the system has at least one negative neighbour index and its type is 9
-            // or 10. This unlocks the room-8 shop.
-            bool is_neutral_station = (current_system.n <= -1 || current_system.s <= -1 || current_system.e <= -1 || current_system.w <= -1) && (current_system.type == 9 || current_system.type == 10);
+            // Neutral means the system has at least one negative neighbour index and its type is
+            // asteroid field or lawless. This unlocks the room-8 shop.
+            bool is_neutral_station = (current_system.n <= -1 || current_system.s <= -1 || current_system.e <= -1 || current_system.w <= -1) && (current_system.type == SystemType.ASTEROID_FIELD || current_system.type == SystemType.LAWLESS);
             if (!GameState.keyLock) {
                 if (input.bKey) {
-                    GameState.perspective = 4;
+                    GameState.perspective = GameState.BRIDGE;
                 } else if (input.cKey) {
-                    GameState.perspective = 2;
+                    GameState.perspective = GameState.CARGOBAY;
                 } else if (input.eKey) {
-                    GameState.perspective = 1;
+                    GameState.perspective = GameState.ENGINEERING;
                 } else if (input.vKey) {
                     GameState.perspective = 0;
                 } else if (input.rKey) {
                     GameState.transmissionsOpen = !GameState.transmissionsOpen;
-                } else if (input.sKey && GameState.room == 5) {
-                    GameState.room = 6;
+                } else if (input.sKey && GameState.room == GameState.ROOM_PROMENADE) {
+                    GameState.room = GameState.ROOM_SCRAP;
                     GameState.currentMenu = Constant.SCRAP_MENU;
                 }
                 // This is checked after the `s` key, so pressing `s` moves to room 6 before the
                 // hub keys are read in the same frame.
-                if (GameState.room == 5) {
+                if (GameState.room == GameState.ROOM_PROMENADE) {
                     if (input.aKey) {
-                        if (GameState.room == 5) {
-                            GameState.room = 1;
+                        if (GameState.room == GameState.ROOM_PROMENADE) {
+                            GameState.room = GameState.ROOM_BAR;
                             GameState.currentMenu = Constant.BAR_MENU;
                         }
                         // The key lock is set after entering the bar, pages or pirate room,
                         // presumably to stop the same key press acting again inside the new room.
                         GameState.keyLock = true;
                     } else if (GameState.inEntity % 2 == 0 && input.oKey) {
-                        if (GameState.room == 5) {
+                        if (GameState.room == GameState.ROOM_PROMENADE) {
                             GameState.currentMenu = null;
-                            GameState.room = 4;
+                            GameState.room = GameState.ROOM_ADDONS;
                         }
                     } else if (GameState.inEntity % 2 == 1 && input.pKey) {
-                        if (GameState.room == 5) {
-                            GameState.room = 3;
+                        if (GameState.room == GameState.ROOM_PROMENADE) {
+                            GameState.room = GameState.ROOM_PARTS;
                             GameState.currentMenu = Constant.PARTS_MENU;
                         }
                     } else if (input.dKey) {
-                        if (GameState.room == 5) {
-                            GameState.room = 0;
+                        if (GameState.room == GameState.ROOM_PROMENADE) {
+                            GameState.room = GameState.ROOM_DATABASE;
                             GameState.currentMenu = null;
                         }
                         GameState.keyLock = true;
                     } else if (input.tKey & is_neutral_station) {
-                        if (GameState.room == 5) {
+                        if (GameState.room == GameState.ROOM_PROMENADE) {
                             // The collectible and headline are given only on the first visit.
                             if (!AttributeUtil.Contains(GameState.collectibles, 253)) {
                                 AttributeUtil.Add(GameState.collectibles, 253);
                                 GameUtil.SetMessage(GameState.text.GetText("collectedCollectible") + GameState.text.GetTileName(253));
                                 GameState.headline = GameState.text.GetText("eventCollectible") + GameUtil.GetCurrentEntity(current_system).name;
                             }
-                            GameState.room = 8;
+                            GameState.room = GameState.ROOM_PIRATE;
                             GameState.currentMenu = Constant.PIRATE_MENU;
                         }
                         GameState.keyLock = true;
@@ -75,14 +75,14 @@ namespace Startron {
                     // `l` closes an open conversation first. Otherwise it leaves the hub, goes
                     // from RockBlaster back to the bar, or returns from any other room to the hub.
                     if (GameState.conversation == null) {
-                        if (GameState.room == 5) {
+                        if (GameState.room == GameState.ROOM_PROMENADE) {
                             GameState.perspective = 0;
-                        } else if (GameState.room == 7) {
-                            GameState.room = 1;
+                        } else if (GameState.room == GameState.ROOM_ROCK_BLASTER) {
+                            GameState.room = GameState.ROOM_BAR;
                         } else {
                             GameState.menuChoice = 0;
                             GameState.currentMenu = null;
-                            GameState.room = 5;
+                            GameState.room = GameState.ROOM_PROMENADE;
                         }
                     } else {
                         GameState.conversation = null;
@@ -90,11 +90,11 @@ namespace Startron {
                 }
             }
             if (!GameState.keyLock) {
-                if (GameState.room == 1 && GameState.conversation == null) {
+                if (GameState.room == GameState.ROOM_BAR && GameState.conversation == null) {
                     // Only every third entity index has RockBlaster. Its `a` key is ignored in the
                     // hub because the hub branch above has already locked keys.
                     if (GameState.inEntity % 3 == 0 && input.aKey) {
-                        GameState.room = 7;
+                        GameState.room = GameState.ROOM_ROCK_BLASTER;
                     }
                     if (input.tKey) {
                         // Picks one of 25 conversation texts, from "patronConversation0" to 24.
@@ -108,18 +108,18 @@ namespace Startron {
                     }
                     if (input.pKey) {
                         MiniGameUtil.ResetSpacejack();
-                        GameState.room = 9;
+                        GameState.room = GameState.ROOM_SPACEJACK;
                     }
                 }
                 // Mini-game rooms pass all input to their own handler and skip the menu handling
                 // below.
-                if (GameState.room == 7) {
+                if (GameState.room == GameState.ROOM_ROCK_BLASTER) {
                     RockBlasterProcessing.Process(input);
                     return;
-                } else if (GameState.room == 9) {
+                } else if (GameState.room == GameState.ROOM_SPACEJACK) {
                     SpacejackProcessing.Process(input);
                     return;
-                } else if (GameState.room == 0) {
+                } else if (GameState.room == GameState.ROOM_DATABASE) {
                     if (input.leftKey) {
                         if (GameState.page > 0) {
                             GameState.page--;
@@ -148,7 +148,7 @@ namespace Startron {
                         if (GameState.chits >= GameState.currentMenu[GameState.menuChoice, 1]) {
                             GameState.chits -= GameState.currentMenu[GameState.menuChoice, 1];
                             InventoryUtil.Give(GameState.inventory, GameState.currentMenu[GameState.menuChoice, 0]);
-                            if (GameState.room == 8) {
+                            if (GameState.room == GameState.ROOM_PIRATE) {
                                 GameState.headline = GameState.text.GetText("eventPirate") + GameUtil.GetCurrentEntity(current_system).name;
                             }
                         } else {
@@ -160,13 +160,13 @@ namespace Startron {
                             // cap on chits.
                             GameState.chits += GameState.currentMenu[GameState.menuChoice, 2];
                             InventoryUtil.Take(GameState.inventory, GameState.currentMenu[GameState.menuChoice, 0]);
-                            if (GameState.room == 8) {
+                            if (GameState.room == GameState.ROOM_PIRATE) {
                                 GameState.headline = GameState.text.GetText("eventPirate") + GameUtil.GetCurrentEntity(current_system).name;
                             }
                         }
                     }
                 }
-                if (GameState.room == 4) {
+                if (GameState.room == GameState.ROOM_ADDONS) {
                     if (input.upKey) {
                         if (GameState.menuChoice <= 0) {
                             GameState.menuChoice = (byte) (Constant.ADDONS_MENU.GetLength(0) - 1);

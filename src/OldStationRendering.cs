@@ -25,7 +25,7 @@ namespace Startron
             switch (GameState.room)
             {
                 // Db page 1
-                case 0:
+                case GameState.ROOM_DATABASE:
                     ImageDrawUtil.DrawScene(Resource.databaseScene);
                     GeneralDrawUtil.DrawBox(1, GameState.midScreenX - 30, GameState.midScreenY - 10, GameState.midScreenX + 30, GameState.midScreenY + 10);
                     GeneralDrawUtil.DrawText(GameState.text.GetText("database"), GameState.midScreenX - 29, GameState.midScreenY - 9);
@@ -45,7 +45,7 @@ namespace Startron
                 break;
                 // Station page 1
                 case 2:
-                case 5:
+                case GameState.ROOM_PROMENADE:
                 // Rooms 2, 5 and any unlisted number all fall back to the main hall.
                 default:
                     ImageDrawUtil.DrawScene(Resource.stationScene);
@@ -70,13 +70,13 @@ namespace Startron
 
                 break;
                // Station page 2
-                case 6:
+                case GameState.ROOM_SCRAP:
                     ImageDrawUtil.DrawScene(Resource.scrapScene);
                     DrawShop(GameState.text.GetText("scrapShop"));
 
                 break;
                 // Bar page 1
-                case 1:
+                case GameState.ROOM_BAR:
                     // Only every third station, where inEntity is divisible by 3, has the arcade
                     // and its game button.
                     if (GameState.inEntity % 3 == 0)
@@ -115,13 +115,13 @@ namespace Startron
 
                 break;
                  // Station page 3
-                case 3:
+                case GameState.ROOM_PARTS:
                     ImageDrawUtil.DrawScene(Resource.partsScene);
                     DrawShop(GameState.text.GetText("partsShop"));
 
                 break;
                  // Station page 4
-                case 4:
+                case GameState.ROOM_ADDONS:
                     ImageDrawUtil.DrawScene(Resource.addonsScene);
                     GeneralDrawUtil.DrawBox(6, GameState.midScreenX - 40, GameState.midScreenY - 5, GameState.midScreenX + 20, GameState.midScreenY + 5);
                     GeneralDrawUtil.DrawText(GameState.text.GetText("addonsShop"), GameState.midScreenX - 39, GameState.midScreenY - 4);
@@ -145,18 +145,18 @@ namespace Startron
                     GeneralDrawUtil.DrawRightText("¢" + Constant.ADDONS_MENU[4, 1], GameState.midScreenX + 18, GameState.midScreenY + 4);
 
                 break;
-                case 9:
+                case GameState.ROOM_SPACEJACK:
                     // The mini-games draw their own full screen; the station UI is still drawn
                     // over them afterwards.
                     Spacejack.SpacejackRendering.Draw();
 
                 break;
-                case 7:
+                case GameState.ROOM_ROCK_BLASTER:
                     RockBlasterRendering.Draw();
 
                 break;
                 // Pirate page 1
-                case 8:
+                case GameState.ROOM_PIRATE:
                     ImageDrawUtil.DrawScene(Resource.pirateScene);
                     DrawShop(GameState.text.GetText("pirateHideout"));
 

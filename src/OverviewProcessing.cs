@@ -9,13 +9,13 @@ namespace Startron {
                     GameState.leftBridgeChat = new string[6];
                     GameState.rightBridgeChat = new string[6];
                     GameState.shields = false;
-                    GameState.perspective = 4;
+                    GameState.perspective = GameState.BRIDGE;
                     return;
                 } else if (input.cKey) {
-                    GameState.perspective = 2;
+                    GameState.perspective = GameState.CARGOBAY;
                     return;
                 } else if (input.eKey) {
-                    GameState.perspective = 1;
+                    GameState.perspective = GameState.ENGINEERING;
                     return;
                 } else if (input.rKey) {
                     GameState.transmissionsOpen = !GameState.transmissionsOpen;

@@ -6,16 +6,16 @@ namespace Startron {
         public static void Process(Input input) {
             if (!GameState.keyLock) {
                 if (input.cKey) {
-                    GameState.perspective = 2;
+                    GameState.perspective = GameState.CARGOBAY;
                     return;
                 } else if (input.eKey) {
-                    GameState.perspective = 1;
+                    GameState.perspective = GameState.ENGINEERING;
                     return;
                 } else if (input.vKey) {
                     GameState.perspective = 0;
                     return;
                 } else if (input.bKey || input.aKey) {
-                    GameState.perspective = 4;
+                    GameState.perspective = GameState.BRIDGE;
                     return;
                 } else if (input.rKey) {
                     GameState.transmissionsOpen = !GameState.transmissionsOpen;

@@ -242,8 +242,8 @@ namespace Startron
                 starPositionX = (int)((((360 - currentEntity.angle) + GameState.cam3DAY * 2d + 90d) / 360d) * GameState.screenWidth * 4d);
 
                 // The vertical offset from the camera pitch is skipped only when the perspective
-                // is 0 and the location is 2.
-                if (GameState.perspective != 0 || GameState.location!=2)
+                // is 0 and the ship is orbiting a body.
+                if (GameState.perspective != 0 || GameState.location!=GameState.ORBITING)
                 {
                     starPositionY = -(int)(GameState.halfMidScreenY + GameState.cam3DAX);
                     

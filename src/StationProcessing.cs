@@ -229,10 +229,10 @@ namespace Startron
             // checks assume the next frame starts in range.
             GameState.cam3DAY = ProgramUtil.WrapValue(GameState.cam3DAY);
 
-            // The camera orbits at radius 20 around the origin, offset by -15 degrees. The
-            // constant is pi/180. Example: yaw 15 gives X = -20, Z = 0.
-            GameState.cam3DX = 20 * -Math.Cos((GameState.cam3DAY + -15) * 0.017453292519943295);
-            GameState.cam3DZ = 20 * Math.Sin((GameState.cam3DAY + -15) * 0.017453292519943295);
+            // The camera orbits at radius 20 around the origin, offset by -15 degrees.
+            // Example: yaw 15 gives X = -20, Z = 0.
+            GameState.cam3DX = 20 * -Math.Cos((GameState.cam3DAY - 15) * (Math.PI / 180));
+            GameState.cam3DZ = 20 * Math.Sin((GameState.cam3DAY - 15) * (Math.PI / 180));
         }
 
         /// <summary>

@@ -165,7 +165,7 @@ namespace Startron
             Entity current = GameUtil.GetCurrentEntity();
             switch (GameState.room)
             {
-                case 0:
+                case GameState.ROOM_DATABASE:
                     Draw3D();
 
                     GeneralDrawUtil.DrawBox(1, GameState.midScreenX - 30, GameState.midScreenY - 10, GameState.midScreenX + 30, GameState.midScreenY + 10);
@@ -181,7 +181,7 @@ namespace Startron
                     GeneralDrawUtil.DrawText(GameState.text.GetText("leave"), GameState.midScreenX - 29, GameState.midScreenY + 8, 'l');
                     break;
 
-                case 1:
+                case GameState.ROOM_BAR:
                     // Every third station, counted by inEntity, has the arcade bar scene with a
                     // RockBlaster button; the others get the plain bar.
                     if (GameState.inEntity % 3 == 0)
@@ -212,12 +212,12 @@ namespace Startron
                     GeneralDrawUtil.DrawMarquee(GameState.headline, GameState.screenWidth - 33, 7, GameState.screenWidth - 18);
                     break;
 
-                case 3:
+                case GameState.ROOM_PARTS:
                     ImageDrawUtil.DrawScene(Resource.partsScene);
                     DrawShop(GameState.text.GetText("partsShop"));
                     break;
 
-                case 4:
+                case GameState.ROOM_ADDONS:
                     ImageDrawUtil.DrawScene(Resource.addonsScene);
 
                     // The add-ons screen is laid out by hand rather than through DrawShop: five
@@ -240,21 +240,21 @@ namespace Startron
                     GeneralDrawUtil.DrawRightText("¢" + Constant.ADDONS_MENU[4, 1], GameState.midScreenX + 18, GameState.midScreenY + 4);
                     break;
 
-                case 6:
+                case GameState.ROOM_SCRAP:
                     ImageDrawUtil.DrawScene(Resource.scrapScene);
                     DrawShop(GameState.text.GetText("scrapShop"));
                     break;
 
-                case 7:
+                case GameState.ROOM_ROCK_BLASTER:
                     RockBlasterRendering.Draw();
                     break;
 
-                case 8:
+                case GameState.ROOM_PIRATE:
                     ImageDrawUtil.DrawScene(Resource.pirateScene);
                     DrawShop(GameState.text.GetText("pirateHideout"));
                     break;
 
-                case 9:
+                case GameState.ROOM_SPACEJACK:
                     SpacejackRendering.Draw();
                     break;
 
@@ -333,7 +333,7 @@ namespace Startron
             // The double-bang mark follows flashTransmission, so the label blinks while that flag
             // toggles.
             GeneralDrawUtil.DrawText(GameState.text.GetText("transmissions") + (GameState.flashTransmission ? "‼" : ""), GameState.screenWidth - 15, GameState.screenHeight - 10, 'r');
-            if (GameState.room == 5) GeneralDrawUtil.DrawText(GameState.text.GetText("walk"), GameState.screenWidth - 15, GameState.screenHeight - 8);
+            if (GameState.room == GameState.ROOM_PROMENADE) GeneralDrawUtil.DrawText(GameState.text.GetText("walk"), GameState.screenWidth - 15, GameState.screenHeight - 8);
 
             // The incoming banner shows only while the newest transmission is unseen, and swaps
             // between two texts as flashTransmission toggles.

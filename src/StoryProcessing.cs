@@ -54,10 +54,8 @@ namespace Startron
                                 {
                                     foundMine = true;
                                     byte groundTile = currentEntity.map[x, y];
-                                    // The unsigned-subtraction check accepts ground tiles 2 to 10
-                                    // and 12 to 14 in one comparison each; smaller values wrap to
-                                    // large numbers and fail.
-                                    if ((uint)(groundTile - 2) <= 8u || (uint)(groundTile - 12) <= 2u)
+                                    // Deposits are ground tiles 2 to 10 and 12 to 14.
+                                    if ((groundTile >= 2 && groundTile <= 10) || (groundTile >= 12 && groundTile <= 14))
                                     {
                                         mineOnDeposit = true;
                                     }

@@ -99,7 +99,7 @@ namespace Startron
                     switch (ent.type)
                     {
                         case 6:
-                            GameState.perspective = 4;
+                            GameState.perspective = GameState.BRIDGE;
                             // The first contact with this pirate sends the greeting. Later entries
                             // send the clue once, and no repeat is sent while the clue is still
                             // the last transmission.
@@ -123,7 +123,7 @@ namespace Startron
                             break;
                         default:
                             ClearParticles();
-                            GameState.location = 2;
+                            GameState.location = GameState.ORBITING;
                             // Only reset when landing on a different body than last time, so
                             // returning to the same body resumes the previous position.
                             if ((GameState.inSystem != GameState.lastSystem) || (GameState.inEntity != GameState.lastEntity))
@@ -138,14 +138,14 @@ namespace Startron
                             InventoryUtil.ApplyRates(ent, factor);
                             break;
                         case 8:
-                            GameState.perspective = 4;
+                            GameState.perspective = GameState.BRIDGE;
                             if ((GameState.GetLastTransmission() != null) && ((GameState.GetLastTransmission().systemIndex != GameState.inSystem) || (GameState.GetLastTransmission().entityIndex != GameState.inEntity)))
                             {
                                 GameUtil.SendTransmission(24, GameState.inSystem, GameState.inEntity, GameState.text.GetText("static"));
                             }
                             break;
                         case 9:
-                            GameState.perspective = 4;
+                            GameState.perspective = GameState.BRIDGE;
                             if ((GameState.GetLastTransmission() != null) && ((GameState.GetLastTransmission().systemIndex != GameState.inSystem) || (GameState.GetLastTransmission().entityIndex != GameState.inEntity)))
                             {
                                 GameUtil.SendTransmission(24, GameState.inSystem, GameState.inEntity, GameState.text.GetText("static"));

@@ -139,7 +139,7 @@ namespace Startron
             {
                 if (input.qKey)
                 {
-                    GameState.mode = 3;
+                    GameState.mode = MenuState.MENU;
                 }
                 if (input.nKey)
                 {

@@ -17,8 +17,7 @@ namespace Startron.RockBlaster
             this.dir = dir;
             this.x = x;
             this.y = y;
-            // A bullet lasts 20 ticks, and presumably counts down each update.
-            ticks = 20;
+            ticks = RockBlasterConstant.ROCK_BLASTER_BULLET_TICKS;
         }
     }
 }

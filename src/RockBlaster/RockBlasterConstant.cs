@@ -8,9 +8,6 @@ namespace Startron.RockBlaster
         public const byte ROCK_BLASTER_BULLETS = 16;
         public const byte ROCK_BLASTER_BULLET_TICKS = 20;
         public const byte ROCK_BLASTER_ROCKS = 64;
-        /// <summary>
-        /// Unused here; processing compares against a literal 200.
-        /// </summary>
         public const byte ROCK_BLASTER_SPAWN_RATE = 200;
         public const byte ROCK_BLASTER_BIG_ROCK_RADIUS = 6;
         public const byte ROCK_BLASTER_SMALL_ROCK_RADIUS = 3;

@@ -33,22 +33,22 @@ namespace Startron.RockBlaster
                 {
                     RockBlasterGameState.shipY -= 1;
                     // Directions are 0 up, 1 right, 2 down, 3 left; bullets use the same codes.
-                    RockBlasterGameState.shipDirection = 0;
+                    RockBlasterGameState.shipDirection = Constant.NORTH;
                 }
                 if (input.downKey)
                 {
                     RockBlasterGameState.shipY += 1;
-                    RockBlasterGameState.shipDirection = 2;
+                    RockBlasterGameState.shipDirection = Constant.SOUTH;
                 }
                 if (input.leftKey)
                 {
                     RockBlasterGameState.shipX -= 1;
-                    RockBlasterGameState.shipDirection = 3;
+                    RockBlasterGameState.shipDirection = Constant.WEST;
                 }
                 if (input.rightKey)
                 {
                     RockBlasterGameState.shipX += 1;
-                    RockBlasterGameState.shipDirection = 1;
+                    RockBlasterGameState.shipDirection = Constant.EAST;
                 }
 
                 if (input.spaceKey)
@@ -92,16 +92,16 @@ namespace Startron.RockBlaster
                         {
                             switch (bullet.dir)
                             {
-                                case 0:
+                                case Constant.NORTH:
                                     bullet.y -= 1;
                                     break;
-                                case 2:
+                                case Constant.SOUTH:
                                     bullet.y += 1;
                                     break;
-                                case 1:
+                                case Constant.EAST:
                                     bullet.x += 1;
                                     break;
-                                case 3:
+                                case Constant.WEST:
                                     bullet.x -= 1;
                                     break;
                             }
@@ -200,7 +200,7 @@ namespace Startron.RockBlaster
 
                     RockBlasterGameState.rockTicks++;
                     // About every 201 steps (roughly 4 s at 20 ms) a new rock enters from an edge.
-                    if (RockBlasterGameState.rockTicks > 200)
+                    if (RockBlasterGameState.rockTicks > RockBlasterConstant.ROCK_BLASTER_SPAWN_RATE)
                     {
                         SpawnRandomRock();
                         RockBlasterGameState.rockTicks = 0;
