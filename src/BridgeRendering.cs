@@ -468,10 +468,10 @@ namespace Startron {
             GeneralDrawUtil.DrawText(" ¢" + GameState.chits.ToString(), GameState.midScreenX + 2, GameState.midScreenY + 18);
 
             // Mileposts.
-            GeneralDrawUtil.DrawLine(15, (int)GameState.midScreenX, GameState.midScreenY + 6, (int)GameState.midScreenX, GameState.midScreenY + 23);
+            GeneralDrawUtil.DrawLine(15, GameState.midScreenX, GameState.midScreenY + 6, GameState.midScreenX, GameState.midScreenY + 23);
             // The footer names the other panel and its 't' key, which switches between the stats
             // and action views.
-            GeneralDrawUtil.DrawCentreText(GameState.text.GetText("actionStations"), (int)GameState.midScreenX, GameState.midScreenY + 24, 't');
+            GeneralDrawUtil.DrawCentreText(GameState.text.GetText("actionStations"), GameState.midScreenX, GameState.midScreenY + 24, 't');
         }
 
         // Draws the action station overview box.
@@ -612,7 +612,7 @@ namespace Startron {
             GeneralDrawUtil.DrawCharacter(15, '▲', GameState.midScreenX + 21, GameState.midScreenY + 9);
 
             // Mileposts.
-            GeneralDrawUtil.DrawCentreText(GameState.text.GetText("generalStats"), (int)GameState.midScreenX, GameState.midScreenY + 24, 't');
+            GeneralDrawUtil.DrawCentreText(GameState.text.GetText("generalStats"), GameState.midScreenX, GameState.midScreenY + 24, 't');
         }
 
         // The bridge UI.

@@ -99,7 +99,7 @@ namespace Startron {
                                     // resource tile.
                                     if (onMap && GameState.inventory[GameState.cargoChoice, 0] == 97 && current_entity.map[actualx, actualy + depth] == 103) {
                                         current_entity.map[actualx, actualy + depth] = 121;
-                                        InventoryUtil.Take(GameState.inventory, (byte) GameState.inventory[GameState.cargoChoice, 0]);
+                                        InventoryUtil.Take(GameState.inventory, GameState.inventory[GameState.cargoChoice, 0]);
                                         TileUtil.ClearSupply(current_entity, actualx, actualy);
                                         GameState.supplyTicks = 8;
                                         // The colony headline appears only while all three ratings

@@ -68,14 +68,14 @@ namespace Startron {
 
         private static short GetGalaxyColour(int counter) {
             return counter switch {
-                1 => (short) 15,
-                2 => (short) 7,
-                3 => (short) 8,
-                4 => (short) 6,
-                5 => (short) 14,
-                6 => (short) 1,
-                7 => (short) 9,
-                _ => (short) 11,
+                1 => 15,
+                2 => 7,
+                3 => 8,
+                4 => 6,
+                5 => 14,
+                6 => 1,
+                7 => 9,
+                _ => 11,
             };
         }
 

@@ -42,7 +42,7 @@ namespace Startron
                 }
             }
 
-            GeneralDrawUtil.DrawText(GameState.text.GetText("damage"), GameState.midScreenX - 19, (int)GameState.midScreenY);
+            GeneralDrawUtil.DrawText(GameState.text.GetText("damage"), GameState.midScreenX - 19, GameState.midScreenY);
 
             // This loop is bounded by the add-on count but indexes damages, so damages needs at
             // least as many entries as addons.
@@ -139,7 +139,7 @@ namespace Startron
             {
                 // Alternating between the text and its blank version makes the notice blink; y of
                 // -1 places it partly above the screen top.
-                GeneralDrawUtil.DrawButton(GameState.flashTransmission ? GameState.text.GetText("incomingTransmission") : GameState.text.GetText("incomingTransmissionBlank"), (short)1, GameState.midScreenX - 10, -1, 2);
+                GeneralDrawUtil.DrawButton(GameState.flashTransmission ? GameState.text.GetText("incomingTransmission") : GameState.text.GetText("incomingTransmissionBlank"), 1, GameState.midScreenX - 10, -1, 2);
             }
 
             // Message
@@ -147,13 +147,13 @@ namespace Startron
             {
                 // Message and warning share a position; when both are set the warning is drawn
                 // last and covers the message.
-                GeneralDrawUtil.DrawButton(GameState.message, (short)9, 18, GameState.screenHeight - 8);
+                GeneralDrawUtil.DrawButton(GameState.message, 9, 18, GameState.screenHeight - 8);
             }
 
             // Warning
             if (GameState.warning != null)
             {
-                GeneralDrawUtil.DrawButton(GameState.warning, (short)4, 18, GameState.screenHeight - 8);
+                GeneralDrawUtil.DrawButton(GameState.warning, 4, 18, GameState.screenHeight - 8);
             }
         }
     }

@@ -259,8 +259,7 @@ namespace Startron
                 {
                     // Interpolates the top row so slanted faces get a per-column height.
                     int screenY = (int)(screenYStart + deltaY * (x - screenXStart) / deltaX);
-                    double deltaX2 = screenXEnd - screenXStart;
-                    int textureX = (int)(((x - screenXStart) / deltaX2) * 32);
+                    int textureX = (int)(((x - screenXStart) / deltaX) * 32);
 
                     // Only a smaller row replaces the stored one. Nearer faces win regardless of
                     // the order they are added in.
@@ -340,10 +339,9 @@ namespace Startron
             {
                 //  The shard height rarely matches the texture height, so textureY is scaled to fit.
 
-                int deltaY = screenYEnd - screenYStart;
-                // Maps screen rows onto texture rows. For deltaY=20, row 10 and a height of 32,
-                // this gives textureY 16.
-                int textureY = (int)(((float)(screenY - screenYStart) / (float)deltaY) * texture.height);
+                // Maps screen rows onto texture rows. For a wallHeight of 20, row 10 and a height of
+                // 32, this gives textureY 16.
+                int textureY = (int)(((float)(screenY - screenYStart) / wallHeight) * texture.height);
 
                 // Taking the modulo lets textureX values up to 31 wrap on narrower textures.
                 short colour = texture.bitmap[textureX % texture.width, textureY % texture.height];

@@ -21,9 +21,9 @@ namespace Startron
                             ImageDrawUtil.DrawImage(slide.image1, GameState.midScreenX - 16, GameState.midScreenY - 6);
                         }
 
-                        GeneralDrawUtil.DrawCentreText(slide.topLine, (int)GameState.midScreenX, GameState.midScreenY + 8);
-                        GeneralDrawUtil.DrawCentreText(slide.middleLine, (int)GameState.midScreenX, GameState.midScreenY + 8 + 1);
-                        GeneralDrawUtil.DrawCentreText(slide.bottomLine, (int)GameState.midScreenX, GameState.midScreenY + 8 + 2);
+                        GeneralDrawUtil.DrawCentreText(slide.topLine, GameState.midScreenX, GameState.midScreenY + 8);
+                        GeneralDrawUtil.DrawCentreText(slide.middleLine, GameState.midScreenX, GameState.midScreenY + 8 + 1);
+                        GeneralDrawUtil.DrawCentreText(slide.bottomLine, GameState.midScreenX, GameState.midScreenY + 8 + 2);
                         break;
                     case 1:
                         // Missing frames skip the image entirely but the text lines are still
@@ -33,9 +33,9 @@ namespace Startron
                             ImageDrawUtil.DrawImage(GameState.introFrame % 2 == 0 ? slide.image1 : slide.image2, GameState.midScreenX - 16, GameState.midScreenY - 6);
                         }
 
-                        GeneralDrawUtil.DrawCentreText(slide.topLine, (int)GameState.midScreenX, GameState.midScreenY + 8);
-                        GeneralDrawUtil.DrawCentreText(slide.middleLine, (int)GameState.midScreenX, GameState.midScreenY + 8 + 1);
-                        GeneralDrawUtil.DrawCentreText(slide.bottomLine, (int)GameState.midScreenX, GameState.midScreenY + 8 + 2);
+                        GeneralDrawUtil.DrawCentreText(slide.topLine, GameState.midScreenX, GameState.midScreenY + 8);
+                        GeneralDrawUtil.DrawCentreText(slide.middleLine, GameState.midScreenX, GameState.midScreenY + 8 + 1);
+                        GeneralDrawUtil.DrawCentreText(slide.bottomLine, GameState.midScreenX, GameState.midScreenY + 8 + 2);
                         break;
                     case 2:
                         if (slide.hasImage1 && slide.hasImage2 && slide.hasImage3)
@@ -54,9 +54,9 @@ namespace Startron
                             }
                         }
 
-                        GeneralDrawUtil.DrawCentreText(slide.topLine, (int)GameState.midScreenX, GameState.midScreenY + 8);
-                        GeneralDrawUtil.DrawCentreText(slide.middleLine, (int)GameState.midScreenX, GameState.midScreenY + 8 + 1);
-                        GeneralDrawUtil.DrawCentreText(slide.bottomLine, (int)GameState.midScreenX, GameState.midScreenY + 8 + 2);
+                        GeneralDrawUtil.DrawCentreText(slide.topLine, GameState.midScreenX, GameState.midScreenY + 8);
+                        GeneralDrawUtil.DrawCentreText(slide.middleLine, GameState.midScreenX, GameState.midScreenY + 8 + 1);
+                        GeneralDrawUtil.DrawCentreText(slide.bottomLine, GameState.midScreenX, GameState.midScreenY + 8 + 2);
                         break;
                     case 3:
                         if (slide.hasImage1 && slide.hasImage2)
@@ -68,9 +68,9 @@ namespace Startron
                         }
 
 
-                        GeneralDrawUtil.DrawCentreText(slide.topLine, (int)GameState.midScreenX, GameState.midScreenY + 8);
-                        GeneralDrawUtil.DrawCentreText(slide.middleLine, (int)GameState.midScreenX, GameState.midScreenY + 8 + 1);
-                        GeneralDrawUtil.DrawCentreText(slide.bottomLine, (int)GameState.midScreenX, GameState.midScreenY + 8 + 2);
+                        GeneralDrawUtil.DrawCentreText(slide.topLine, GameState.midScreenX, GameState.midScreenY + 8);
+                        GeneralDrawUtil.DrawCentreText(slide.middleLine, GameState.midScreenX, GameState.midScreenY + 8 + 1);
+                        GeneralDrawUtil.DrawCentreText(slide.bottomLine, GameState.midScreenX, GameState.midScreenY + 8 + 2);
                         break;
                 }
             }

@@ -133,8 +133,8 @@ namespace Startron
 
             if (GameState.squished)
             {
-                GeneralDrawUtil.DrawCentreText(GameState.text.GetText("squishedHelp1"), (int)GameState.midScreenX, GameState.screenHeight - 4);
-                GeneralDrawUtil.DrawCentreText(GameState.text.GetText("squishedHelp2"), (int)GameState.midScreenX, GameState.screenHeight - 3);
+                GeneralDrawUtil.DrawCentreText(GameState.text.GetText("squishedHelp1"), GameState.midScreenX, GameState.screenHeight - 4);
+                GeneralDrawUtil.DrawCentreText(GameState.text.GetText("squishedHelp2"), GameState.midScreenX, GameState.screenHeight - 3);
             }
 
             // While savingTick is non-zero the buttons are drawn in colour 8 with no hotkey,

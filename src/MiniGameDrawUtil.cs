@@ -17,12 +17,12 @@ namespace Startron
             int left = sideways ? x - 5 : x - 4;
             int width = sideways ? 10 : 8;
             int height = sideways ? 4 : 5;
-            DrawCardOutline((short)15, (short)1, left, y - 1, width, height);
+            DrawCardOutline(15, 1, left, y - 1, width, height);
             for (int cy = y; cy < y - 1 + height - 1; cy++)
             {
                 for (int cx = left + 1; cx < left + width - 1; cx++)
                 {
-                    GeneralDrawUtil.DrawCharacter((short)9, (short)1, '▒', cx, cy);
+                    GeneralDrawUtil.DrawCharacter(9, 1, '▒', cx, cy);
                 }
             }
         }
@@ -40,16 +40,16 @@ namespace Startron
             short colour = suit == 1 || suit == 2 ? (short)4 : (short)0;
             string label = (face % 13 == 9 ? "10" : RANKS[face % 13].ToString()) + SUITS[suit];
 
-            DrawCardOutline((short)8, (short)15, left, y - 1, width, height);
+            DrawCardOutline(8, 15, left, y - 1, width, height);
             GeneralDrawUtil.DrawBox(15, left + 1, y, left + width - 1, y - 1 + height - 1);
             for (int i = 0; i < label.Length; i++)
             {
-                GeneralDrawUtil.DrawCharacter(colour, (short)15, label[i], left + 1 + i, y);
-                GeneralDrawUtil.DrawCharacter(colour, (short)15, label[i], left + width - 1 - label.Length + i, y - 1 + height - 2);
+                GeneralDrawUtil.DrawCharacter(colour, 15, label[i], left + 1 + i, y);
+                GeneralDrawUtil.DrawCharacter(colour, 15, label[i], left + width - 1 - label.Length + i, y - 1 + height - 2);
             }
             if (!sideways)
             {
-                GeneralDrawUtil.DrawCharacter(colour, (short)15, SUITS[suit], x, y + 1);
+                GeneralDrawUtil.DrawCharacter(colour, 15, SUITS[suit], x, y + 1);
             }
         }
 

@@ -206,12 +206,12 @@ namespace Startron {
                             }
                             return;
                         }
-                        if (AttributeUtil.Contains(GameState.addons, (byte) Constant.ADDONS_MENU[GameState.menuChoice, 0])) {
+                        if (AttributeUtil.Contains(GameState.addons, Constant.ADDONS_MENU[GameState.menuChoice, 0])) {
                             GameUtil.SetWarning(GameState.text.GetText("alreadyPurchased"));
                             return;
                         } else if (GameState.chits >= Constant.ADDONS_MENU[GameState.menuChoice, 1]) {
                             GameState.chits -= Constant.ADDONS_MENU[GameState.menuChoice, 1];
-                            AttributeUtil.Add(GameState.addons, (byte) Constant.ADDONS_MENU[GameState.menuChoice, 0]);
+                            AttributeUtil.Add(GameState.addons, Constant.ADDONS_MENU[GameState.menuChoice, 0]);
                             return;
                         } else {
                             GameUtil.SetWarning(GameState.text.GetText("noFunds"));

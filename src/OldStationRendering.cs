@@ -49,24 +49,24 @@ namespace Startron
                 // Rooms 2, 5 and any unlisted number all fall back to the main hall.
                 default:
                     ImageDrawUtil.DrawScene(Resource.stationScene);
-                    GeneralDrawUtil.DrawButton(entity.name, (short)1, GameState.midScreenX - 8, GameState.midScreenY - 4, 2);
-                    GeneralDrawUtil.DrawButton(GameState.text.GetText("scrapShop"), (short)1, GameState.screenWidth - 20, GameState.midScreenY + 10, 1, 's');
-                    GeneralDrawUtil.DrawButton(GameState.text.GetText("bar"), (short)1, 0, 20, 1, 'a');
+                    GeneralDrawUtil.DrawButton(entity.name, 1, GameState.midScreenX - 8, GameState.midScreenY - 4, 2);
+                    GeneralDrawUtil.DrawButton(GameState.text.GetText("scrapShop"), 1, GameState.screenWidth - 20, GameState.midScreenY + 10, 1, 's');
+                    GeneralDrawUtil.DrawButton(GameState.text.GetText("bar"), 1, 0, 20, 1, 'a');
 
                     // Stations alternate by even or odd inEntity: even ones have the add-on shop,
                     // odd ones the parts shop, both on the same spot.
                     if (GameState.inEntity % 2 == 0)
                     {
-                        GeneralDrawUtil.DrawButton(GameState.text.GetText("addonsShop"), (short)1, 4, 11, 1, 'o');
+                        GeneralDrawUtil.DrawButton(GameState.text.GetText("addonsShop"), 1, 4, 11, 1, 'o');
                     }
 
                     if (GameState.inEntity % 2 == 1)
                     {
-                        GeneralDrawUtil.DrawButton(GameState.text.GetText("partsShop"), (short)1, 4, 11, 1, 'p');
+                        GeneralDrawUtil.DrawButton(GameState.text.GetText("partsShop"), 1, 4, 11, 1, 'p');
                     }
 
-                    GeneralDrawUtil.DrawButton(GameState.text.GetText("database"), (short)1, 3, GameState.screenHeight - 14, 1, 'd');
-                    GeneralDrawUtil.DrawButton(GameState.text.GetText("leave"), (short)1, GameState.screenWidth - 9, 18, 1, 'l');
+                    GeneralDrawUtil.DrawButton(GameState.text.GetText("database"), 1, 3, GameState.screenHeight - 14, 1, 'd');
+                    GeneralDrawUtil.DrawButton(GameState.text.GetText("leave"), 1, GameState.screenWidth - 9, 18, 1, 'l');
 
                 break;
                // Station page 2
@@ -82,7 +82,7 @@ namespace Startron
                     if (GameState.inEntity % 3 == 0)
                     {
                         ImageDrawUtil.DrawScene(Resource.barcadeScene);
-                        GeneralDrawUtil.DrawButton(GameState.text.GetText("rockBlaster"), (short)1, GameState.screenWidth - 25, GameState.midScreenY - 13, 0, 'a');
+                        GeneralDrawUtil.DrawButton(GameState.text.GetText("rockBlaster"), 1, GameState.screenWidth - 25, GameState.midScreenY - 13, 0, 'a');
                     }
                     else
                     {
@@ -94,7 +94,7 @@ namespace Startron
                     if (GameState.conversation == null)
                     {
                         DrawShop(GameState.text.GetText("bar"));
-                        GeneralDrawUtil.DrawText(GameState.text.GetText("talk"), (int)GameState.midScreenX, GameState.midScreenY + 8, 't');
+                        GeneralDrawUtil.DrawText(GameState.text.GetText("talk"), GameState.midScreenX, GameState.midScreenY + 8, 't');
                         GeneralDrawUtil.DrawText(GameState.text.GetText("playSpacejack"), GameState.midScreenX - 19, GameState.midScreenY + 8, 'p');
                     }
                     else
@@ -131,7 +131,7 @@ namespace Startron
                     // it must stay between 0 and 4.
                     GeneralDrawUtil.DrawText("→", GameState.midScreenX - 19, GameState.midScreenY + GameState.menuChoice);
 
-                    GeneralDrawUtil.DrawText(GameState.text.GetText("grabberAddon"), GameState.midScreenX - 18, (int)GameState.midScreenY);
+                    GeneralDrawUtil.DrawText(GameState.text.GetText("grabberAddon"), GameState.midScreenX - 18, GameState.midScreenY);
                     // Column 1 of each ADDONS_MENU row holds the price; rows 0 to 4 follow the
                     // order of the names drawn.
                     GeneralDrawUtil.DrawRightText("¢" + Constant.ADDONS_MENU[0, 1], GameState.midScreenX + 18, GameState.midScreenY);
@@ -250,7 +250,7 @@ namespace Startron
             // New transmission message
             if (GameState.GetLastTransmission() != null && !GameState.GetLastTransmission().seen)
             {
-                GeneralDrawUtil.DrawButton(GameState.flashTransmission ? GameState.text.GetText("incomingTransmission") : GameState.text.GetText("incomingTransmissionBlank"), (short)1, GameState.midScreenX - 10, -1, 2);
+                GeneralDrawUtil.DrawButton(GameState.flashTransmission ? GameState.text.GetText("incomingTransmission") : GameState.text.GetText("incomingTransmissionBlank"), 1, GameState.midScreenX - 10, -1, 2);
             }
 
             // Message
@@ -258,13 +258,13 @@ namespace Startron
             {
                 // Warning is drawn after the message at the same spot, so a warning covers any
                 // message.
-                GeneralDrawUtil.DrawButton(GameState.message, (short)9, 18, GameState.screenHeight - 8);
+                GeneralDrawUtil.DrawButton(GameState.message, 9, 18, GameState.screenHeight - 8);
             }
 
             // Warning
             if (GameState.warning != null)
             {
-                GeneralDrawUtil.DrawButton(GameState.warning, (short)4, 18, GameState.screenHeight - 8);
+                GeneralDrawUtil.DrawButton(GameState.warning, 4, 18, GameState.screenHeight - 8);
             }
         }
     }

@@ -25,20 +25,20 @@ namespace Startron
             {
                 // Switching between the text and its blank version each frame makes the notice
                 // blink.
-                GeneralDrawUtil.DrawButton(GameState.flashTransmission ? GameState.text.GetText("incomingTransmission") : GameState.text.GetText("incomingTransmissionBlank"), (short)1, GameState.midScreenX - 10, -1, 2);
+                GeneralDrawUtil.DrawButton(GameState.flashTransmission ? GameState.text.GetText("incomingTransmission") : GameState.text.GetText("incomingTransmissionBlank"), 1, GameState.midScreenX - 10, -1, 2);
             }
 
             // Message
             if (GameState.message != null)
             {
-                GeneralDrawUtil.DrawButton(GameState.message, (short)9, 18, GameState.screenHeight - 8);
+                GeneralDrawUtil.DrawButton(GameState.message, 9, 18, GameState.screenHeight - 8);
             }
 
             // Warning
             if (GameState.warning != null)
             {
                 // Drawn last at the message position, so a warning covers any message.
-                GeneralDrawUtil.DrawButton(GameState.warning, (short)4, 18, GameState.screenHeight - 8);
+                GeneralDrawUtil.DrawButton(GameState.warning, 4, 18, GameState.screenHeight - 8);
             }
         }
     }

@@ -65,13 +65,13 @@ namespace Startron
         {
             try
             {
-                WindowsConsole.SetupConsole(GameState.text.GetText("title"), 120, GameState.squished ? (short)50 : (short)60, 400, 40);
+                WindowsConsole.SetupConsole(GameState.text.GetText("title"), 120, GameState.squished ? 50 : 60, 400, 40);
                 game = new Game(120, GameState.squished ? (short)50 : (short)60);
             }
             catch (Exception)
             {
                 GameState.squished = true;
-                WindowsConsole.SetupConsole(GameState.text.GetText("title"), 120, GameState.squished ? (short)50 : (short)60, 400, 40);
+                WindowsConsole.SetupConsole(GameState.text.GetText("title"), 120, GameState.squished ? 50 : 60, 400, 40);
                 game = new Game(120, GameState.squished ? (short)50 : (short)60);
             }
         }
@@ -80,13 +80,13 @@ namespace Startron
         {
             try
             {
-                LinuxConsole.SetupConsole(120, GameState.squished ? (short)50 : (short)60);
+                LinuxConsole.SetupConsole(120, GameState.squished ? 50 : 60);
                 game = new Game(120, GameState.squished ? (short)50 : (short)60);
             }
             catch (Exception)
             {
                 GameState.squished = true;
-                LinuxConsole.SetupConsole(120, GameState.squished ? (short)50 : (short)60);
+                LinuxConsole.SetupConsole(120, GameState.squished ? 50 : 60);
                 game = new Game(120, GameState.squished ? (short)50 : (short)60);
             }
         }

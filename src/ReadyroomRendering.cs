@@ -27,17 +27,17 @@ namespace Startron
                 {
                     if (i >= 8)
                     {
-                        GeneralDrawUtil.DrawCharacter((short)1, '▼', 45 + (i - 8) * 10, 9);
+                        GeneralDrawUtil.DrawCharacter(1, '▼', 45 + (i - 8) * 10, 9);
                     }
                     else
                     {
-                        GeneralDrawUtil.DrawCharacter((short)1, '▼', 45 + i * 10, 18);
+                        GeneralDrawUtil.DrawCharacter(1, '▼', 45 + i * 10, 18);
                     }
                 }
 
                 // Collectible tile ids are slot plus 240, e.g. slot 3 is tile 243, covering 240 to
                 // 255 within a byte.
-                if (AttributeUtil.Contains(GameState.collectibles, (byte)(i + 240)))
+                if (AttributeUtil.Contains(GameState.collectibles, i + 240))
                 {
                     if (i >= 8)
                     {
@@ -52,7 +52,7 @@ namespace Startron
                     {
                         // The name is shown only when the selected slot is held, so empty slots
                         // show no label.
-                        GeneralDrawUtil.DrawButton(GameState.text.GetTileName((byte)(i + 240)), (short)1, 40, 4);
+                        GeneralDrawUtil.DrawButton(GameState.text.GetTileName((byte)(i + 240)), 1, 40, 4);
                     }
                 }
             }
@@ -93,19 +93,19 @@ namespace Startron
             // New transmission message
             if (GameState.GetLastTransmission() != null && !GameState.GetLastTransmission().seen)
             {
-                GeneralDrawUtil.DrawButton(GameState.flashTransmission ? GameState.text.GetText("incomingTransmission") : GameState.text.GetText("incomingTransmissionBlank"), (short)1, GameState.midScreenX - 10, -1, 2);
+                GeneralDrawUtil.DrawButton(GameState.flashTransmission ? GameState.text.GetText("incomingTransmission") : GameState.text.GetText("incomingTransmissionBlank"), 1, GameState.midScreenX - 10, -1, 2);
             }
 
             // Message
             if (GameState.message != null)
             {
-                GeneralDrawUtil.DrawButton(GameState.message, (short)9, 18, GameState.screenHeight - 8);
+                GeneralDrawUtil.DrawButton(GameState.message, 9, 18, GameState.screenHeight - 8);
             }
 
             // Warning
             if (GameState.warning != null)
             {
-                GeneralDrawUtil.DrawButton(GameState.warning, (short)4, 18, GameState.screenHeight - 8);
+                GeneralDrawUtil.DrawButton(GameState.warning, 4, 18, GameState.screenHeight - 8);
             }
         }
     }

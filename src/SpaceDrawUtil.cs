@@ -188,9 +188,7 @@ namespace Startron
                         int drawX = x + GameState.inSystem + GameState.bodyPosX - starPositionX;
                         // When flipSide is set, the view is shifted by one screen width, which
                         // shows the other half of the wrapped field.
-                        int off = (GameState.flipSide ? GameState.screenWidth : 0);
-                        
-                        drawX -= off;
+                        drawX -= GameState.flipSide ? GameState.screenWidth : 0;
 
                         int drawY = y + GameState.inSystem - starPositionY-(int)GameState.cam3DAX;
 
@@ -210,7 +208,7 @@ namespace Startron
 
                         // A star value of 1 is drawn in colour 15, a value of 2 in colour 7, and
                         // any other non-zero value in colour 8.
-                        GeneralDrawUtil.DrawCharacter(stars[x, y] == 1 ? (short)15 : (stars[x, y] == 2? (short)7:(short)8), (short)0, '.', drawX, drawY);
+                        GeneralDrawUtil.DrawCharacter(stars[x, y] == 1 ? (short)15 : (stars[x, y] == 2? (short)7:(short)8), 0, '.', drawX, drawY);
                     }
                 }
             }

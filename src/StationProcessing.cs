@@ -293,14 +293,14 @@ namespace Startron
                 else
                 {
                     // All other add-ons are kept in a set, so each can be bought only once.
-                    if (AttributeUtil.Contains(GameState.addons, (byte)Constant.ADDONS_MENU[GameState.menuChoice, 0]))
+                    if (AttributeUtil.Contains(GameState.addons, Constant.ADDONS_MENU[GameState.menuChoice, 0]))
                     {
                         GameUtil.SetWarning(GameState.text.GetText("alreadyPurchased"));
                     }
                     else if (GameState.chits >= Constant.ADDONS_MENU[GameState.menuChoice, 1])
                     {
                         GameState.chits -= Constant.ADDONS_MENU[GameState.menuChoice, 1];
-                        AttributeUtil.Add(GameState.addons, (byte)Constant.ADDONS_MENU[GameState.menuChoice, 0]);
+                        AttributeUtil.Add(GameState.addons, Constant.ADDONS_MENU[GameState.menuChoice, 0]);
                     }
                     else
                     {

@@ -38,7 +38,7 @@ namespace Startron
                         // Star value 1 draws in colour 15, 2 in colour 7 and anything else above
                         // zero in colour 8; zero cells are skipped, so they stay as whatever was
                         // drawn beneath.
-                        GeneralDrawUtil.DrawCharacter(stars[sx, sy] == 1 ? (short)15 : (stars[sx, sy] == 2 ? (short)7 : (short)8), (short)0, '.', dx, dy);
+                        GeneralDrawUtil.DrawCharacter(stars[sx, sy] == 1 ? (short)15 : (stars[sx, sy] == 2 ? (short)7 : (short)8), 0, '.', dx, dy);
                     }
                 }
             }
@@ -187,14 +187,14 @@ namespace Startron
                     if (GameState.inEntity % 3 == 0)
                     {
                         ImageDrawUtil.DrawScene(Resource.barcadeScene);
-                        GeneralDrawUtil.DrawButton(GameState.text.GetText("rockBlaster"), (short)1, GameState.screenWidth - 25, GameState.midScreenY - 13, 0, 'a');
+                        GeneralDrawUtil.DrawButton(GameState.text.GetText("rockBlaster"), 1, GameState.screenWidth - 25, GameState.midScreenY - 13, 0, 'a');
                     }
                     else ImageDrawUtil.DrawScene(Resource.barScene);
 
                     if (GameState.conversation == null)
                     {
                         DrawShop(GameState.text.GetText("bar"));
-                        GeneralDrawUtil.DrawText(GameState.text.GetText("talk"), (int)GameState.midScreenX, GameState.midScreenY + 8, 't');
+                        GeneralDrawUtil.DrawText(GameState.text.GetText("talk"), GameState.midScreenX, GameState.midScreenY + 8, 't');
                         GeneralDrawUtil.DrawText(GameState.text.GetText("playSpacejack"), GameState.midScreenX - 19, GameState.midScreenY + 8, 'p');
                     }
                     else
@@ -260,29 +260,29 @@ namespace Startron
 
                 default:
                     Draw3D();
-                    GeneralDrawUtil.DrawButton(current.name, (short)1, GameState.midScreenX - 4 * 2, 0, 2);
+                    GeneralDrawUtil.DrawButton(current.name, 1, GameState.midScreenX - 4 * 2, 0, 2);
                     // Door buttons show only when the yaw lies in each door's window. The database
                     // appears in both 0–20 and 340–360, so it stays visible across the wrap at 0.
-                    if (GameState.cam3DAY >= 0 && GameState.cam3DAY <= 20) GeneralDrawUtil.DrawButton(GameState.text.GetText("database"), (short)1, GameState.currentMap.nodes[42].drawX, (int)GameState.midScreenY, 1, 'd');
+                    if (GameState.cam3DAY >= 0 && GameState.cam3DAY <= 20) GeneralDrawUtil.DrawButton(GameState.text.GetText("database"), 1, GameState.currentMap.nodes[42].drawX, GameState.midScreenY, 1, 'd');
                     if (GameState.cam3DAY >= 12 && GameState.cam3DAY <= 42)
                     {
                         // Stations with an even inEntity place the add-ons shop at node 21; odd
                         // ones place the parts shop there.
-                        if (GameState.inEntity % 2 == 0) GeneralDrawUtil.DrawButton(GameState.text.GetText("addonsShop"), (short)1, GameState.currentMap.nodes[21].drawX + GameState.midScreenX, (int)GameState.midScreenY, 1, 'a');
-                        else GeneralDrawUtil.DrawButton(GameState.text.GetText("partsShop"), (short)1, GameState.currentMap.nodes[21].drawX + GameState.midScreenX, (int)GameState.midScreenY, 1, 'p');
+                        if (GameState.inEntity % 2 == 0) GeneralDrawUtil.DrawButton(GameState.text.GetText("addonsShop"), 1, GameState.currentMap.nodes[21].drawX + GameState.midScreenX, GameState.midScreenY, 1, 'a');
+                        else GeneralDrawUtil.DrawButton(GameState.text.GetText("partsShop"), 1, GameState.currentMap.nodes[21].drawX + GameState.midScreenX, GameState.midScreenY, 1, 'p');
                     }
-                    if (GameState.cam3DAY >= 102 && GameState.cam3DAY <= 132) GeneralDrawUtil.DrawButton(GameState.text.GetText("scrapShop"), (short)1, GameState.currentMap.nodes[9].drawX + GameState.midScreenX, (int)GameState.midScreenY, 1, 'c');
-                    if (GameState.cam3DAY >= 160 && GameState.cam3DAY <= 200) GeneralDrawUtil.DrawButton(GameState.text.GetText("database"), (short)1, GameState.currentMap.nodes[44].drawX, (int)GameState.midScreenY, 1, 'd');
-                    if (GameState.cam3DAY >= 238 && GameState.cam3DAY <= 270) GeneralDrawUtil.DrawButton(GameState.text.GetText("leave"), (short)1, GameState.currentMap.nodes[15].drawX + GameState.midScreenX, (int)GameState.midScreenY, 1, 'l');
-                    if (GameState.cam3DAY >= 282 && GameState.cam3DAY <= 312) GeneralDrawUtil.DrawButton(GameState.text.GetText("bar"), (short)1, GameState.currentMap.nodes[17].drawX + GameState.midScreenX, (int)GameState.midScreenY, 1, 'b');
-                    if (GameState.cam3DAY >= 340 && GameState.cam3DAY <= 360) GeneralDrawUtil.DrawButton(GameState.text.GetText("database"), (short)1, GameState.currentMap.nodes[42].drawX, (int)GameState.midScreenY, 1, 'd');
+                    if (GameState.cam3DAY >= 102 && GameState.cam3DAY <= 132) GeneralDrawUtil.DrawButton(GameState.text.GetText("scrapShop"), 1, GameState.currentMap.nodes[9].drawX + GameState.midScreenX, GameState.midScreenY, 1, 'c');
+                    if (GameState.cam3DAY >= 160 && GameState.cam3DAY <= 200) GeneralDrawUtil.DrawButton(GameState.text.GetText("database"), 1, GameState.currentMap.nodes[44].drawX, GameState.midScreenY, 1, 'd');
+                    if (GameState.cam3DAY >= 238 && GameState.cam3DAY <= 270) GeneralDrawUtil.DrawButton(GameState.text.GetText("leave"), 1, GameState.currentMap.nodes[15].drawX + GameState.midScreenX, GameState.midScreenY, 1, 'l');
+                    if (GameState.cam3DAY >= 282 && GameState.cam3DAY <= 312) GeneralDrawUtil.DrawButton(GameState.text.GetText("bar"), 1, GameState.currentMap.nodes[17].drawX + GameState.midScreenX, GameState.midScreenY, 1, 'b');
+                    if (GameState.cam3DAY >= 340 && GameState.cam3DAY <= 360) GeneralDrawUtil.DrawButton(GameState.text.GetText("database"), 1, GameState.currentMap.nodes[42].drawX, GameState.midScreenY, 1, 'd');
                     break;
             }
 
             // Messages and warnings are drawn here and again in DrawGeneralUi; the warning comes
             // last, so it covers a message at the same spot.
-            if (GameState.message != null) GeneralDrawUtil.DrawButton(GameState.message, (short)9, 1, 5, 4);
-            if (GameState.warning != null) GeneralDrawUtil.DrawButton(GameState.warning, (short)4, 1, 5, 4);
+            if (GameState.message != null) GeneralDrawUtil.DrawButton(GameState.message, 9, 1, 5, 4);
+            if (GameState.warning != null) GeneralDrawUtil.DrawButton(GameState.warning, 4, 1, 5, 4);
         }
 
         private static void DrawShop(string title)
@@ -337,9 +337,9 @@ namespace Startron
 
             // The incoming banner shows only while the newest transmission is unseen, and swaps
             // between two texts as flashTransmission toggles.
-            if (GameState.GetLastTransmission() != null && !GameState.GetLastTransmission().seen) GeneralDrawUtil.DrawButton(GameState.flashTransmission ? GameState.text.GetText("incomingTransmission") : GameState.text.GetText("incomingTransmissionBlank"), (short)1, GameState.midScreenX - 10, -1, 2);
-            if (GameState.message != null) GeneralDrawUtil.DrawButton(GameState.message, (short)9, 18, GameState.screenHeight - 8);
-            if (GameState.warning != null) GeneralDrawUtil.DrawButton(GameState.warning, (short)4, 18, GameState.screenHeight - 8);
+            if (GameState.GetLastTransmission() != null && !GameState.GetLastTransmission().seen) GeneralDrawUtil.DrawButton(GameState.flashTransmission ? GameState.text.GetText("incomingTransmission") : GameState.text.GetText("incomingTransmissionBlank"), 1, GameState.midScreenX - 10, -1, 2);
+            if (GameState.message != null) GeneralDrawUtil.DrawButton(GameState.message, 9, 18, GameState.screenHeight - 8);
+            if (GameState.warning != null) GeneralDrawUtil.DrawButton(GameState.warning, 4, 18, GameState.screenHeight - 8);
         }
     }
 

@@ -14,14 +14,14 @@ namespace Startron
                 // list, so it cannot be sent twice.
                 if (GameState.cosmosClock == 10 && GameState.transmissions.Count == 0)
                 {
-                    GameUtil.SendTransmission((byte)0, (byte)0, (short)1, GameState.text.GetText("story1"));
+                    GameUtil.SendTransmission(0, 0, 1, GameState.text.GetText("story1"));
                 }
             }
 
             // Opening the captain's log moves stage 0 forward whether or not story1 has been sent.
             if (GameState.storyPoint == 0 && GameState.captainsLogOpen)
             {
-                GameUtil.SendTransmission((byte)0, GameState.text.GetText("story2"));
+                GameUtil.SendTransmission(0, GameState.text.GetText("story2"));
                 GameState.storyPoint++;
             }
 
@@ -29,7 +29,7 @@ namespace Startron
             {
                 if (InventoryUtil.GetAmount(GameState.inventory, 133) >= 2 && InventoryUtil.GetAmount(GameState.inventory, 128) >= 1 && InventoryUtil.GetAmount(GameState.inventory, 129) >= 1 && InventoryUtil.GetAmount(GameState.inventory, 136) >= 4 && InventoryUtil.GetAmount(GameState.inventory, 141) >= 7)
                 {
-                    GameUtil.SendTransmission((byte)0, GameState.text.GetText("story3"));
+                    GameUtil.SendTransmission(0, GameState.text.GetText("story3"));
                     GameState.storyPoint++;
                 }
             }
@@ -67,7 +67,7 @@ namespace Startron
                     {
                         if (mineOnDeposit)
                         {
-                            GameUtil.SendTransmission((byte)0, GameState.text.GetText("story4"));
+                            GameUtil.SendTransmission(0, GameState.text.GetText("story4"));
                             GameState.storyPoint++;
                         }
                         else
@@ -76,7 +76,7 @@ namespace Startron
                             // while it is still the last transmission.
                             if ((GameState.GetLastTransmission() == null) || !(GameState.GetLastTransmission().text.Equals(GameState.text.GetText("story4N"))))
                             {
-                                GameUtil.SendTransmission((byte)0, GameState.text.GetText("story4N"));
+                                GameUtil.SendTransmission(0, GameState.text.GetText("story4N"));
                             }
                         }
                     }
@@ -87,7 +87,7 @@ namespace Startron
             {
                 if (GameState.poweredMineFlag)
                 {
-                    GameUtil.SendTransmission((byte)0, GameState.text.GetText("story5"));
+                    GameUtil.SendTransmission(0, GameState.text.GetText("story5"));
                     GameState.storyPoint++;
                 }
             }
@@ -114,7 +114,7 @@ namespace Startron
                 }
                 if (foundRefinery)
                 {
-                    GameUtil.SendTransmission((byte)0, GameState.text.GetText("story6"));
+                    GameUtil.SendTransmission(0, GameState.text.GetText("story6"));
                     GameState.storyPoint++;
                 }
             }
@@ -123,7 +123,7 @@ namespace Startron
             {
                 if (GameState.poweredRefineryFlag)
                 {
-                    GameUtil.SendTransmission((byte)0, GameState.text.GetText("story7"));
+                    GameUtil.SendTransmission(0, GameState.text.GetText("story7"));
                     GameState.storyPoint++;
                 }
             }
@@ -132,7 +132,7 @@ namespace Startron
             {
                 if (GameState.poweredYardFlag)
                 {
-                    GameUtil.SendTransmission((byte)0, GameState.text.GetText("story8"));
+                    GameUtil.SendTransmission(0, GameState.text.GetText("story8"));
                     GameState.storyPoint++;
                 }
             }

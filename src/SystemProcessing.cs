@@ -187,7 +187,7 @@ namespace Startron
                                 {
                                     if ((probability >= cmpProbability) && (probability < Constant.MATERIAL_LOOT_TABLE[b, 2]))
                                     {
-                                        InventoryUtil.Give(GameState.inventory, Constant.MATERIAL_LOOT_TABLE[b, 0], (short)random.Next(1, (int)Constant.MATERIAL_LOOT_TABLE[b, 1]));
+                                        InventoryUtil.Give(GameState.inventory, Constant.MATERIAL_LOOT_TABLE[b, 0], random.Next(1, Constant.MATERIAL_LOOT_TABLE[b, 1]));
                                     }
                                     cmpProbability = Constant.MATERIAL_LOOT_TABLE[b, 2];
                                 }

@@ -32,7 +32,7 @@ namespace Startron
             DrawParticles();
             // The ship glyph is drawn after particles so exhaust or debris under the ship never
             // hides it.
-            GeneralDrawUtil.DrawCharacter((short)15, GeneralDrawUtil.GetArrow12(GameState.shipDirection), (int)GameState.midScreenX, (int)GameState.midScreenY);
+            GeneralDrawUtil.DrawCharacter(15, GeneralDrawUtil.GetArrow12(GameState.shipDirection), GameState.midScreenX, GameState.midScreenY);
             DrawUi(inSystem);
 
             return;
@@ -79,7 +79,7 @@ namespace Startron
 
                         // Star value 1 is white, 2 grey and anything higher dark grey; 0 means no
                         // star and is skipped above.
-                        GeneralDrawUtil.DrawCharacter(stars[x, y] == 1 ? (short)15 : stars[x, y] == 2 ? (short)7 : (short)8, (short)0, '·', displayX, displayY);
+                        GeneralDrawUtil.DrawCharacter(stars[x, y] == 1 ? (short)15 : stars[x, y] == 2 ? (short)7 : (short)8, 0, '·', displayX, displayY);
                     }
                 }
             }
@@ -139,7 +139,7 @@ namespace Startron
                                 int toCompensatedX = entity.target.x - GameState.systemPosX + GameState.midScreenX;
                                 int toCompensatedY = entity.target.y - GameState.systemPosY + GameState.midScreenY;
 
-                                GeneralDrawUtil.DrawLine((short)4, compensatedX, compensatedY, toCompensatedX, toCompensatedY);
+                                GeneralDrawUtil.DrawLine(4, compensatedX, compensatedY, toCompensatedX, toCompensatedY);
                             }
                         }
                     }
@@ -176,7 +176,7 @@ namespace Startron
                         {
                             if (compensatedX != GameState.midScreenX || compensatedY != GameState.midScreenY)
                             {
-                                GeneralDrawUtil.DrawLine((short)10, GameState.midScreenX, GameState.midScreenY, compensatedX, compensatedY);
+                                GeneralDrawUtil.DrawLine(10, GameState.midScreenX, GameState.midScreenY, compensatedX, compensatedY);
                             }
                         }
 
@@ -281,8 +281,8 @@ namespace Startron
                                 SpaceDrawUtil.DrawSphere(12, 4, compensatedX + 6, (int)(compensatedY + Math.Sin((GameState.wormAngle + 60.0f) * (Math.PI / 180)) + 0.5), 2, entity.angle);
                                 SpaceDrawUtil.DrawSphere(12, 4, compensatedX + 9, (int)(compensatedY + Math.Sin((GameState.wormAngle + 90.0f) * (Math.PI / 180)) + 0.5), 2, entity.angle);
                                 SpaceDrawUtil.DrawSphere(12, 4, compensatedX + 12, (int)(compensatedY + Math.Sin((GameState.wormAngle + 120.0f) * (Math.PI / 180)) + 0.5), 2, entity.angle);
-                                GeneralDrawUtil.DrawCharacter(7, (short)0, '◄', compensatedX - 3, compensatedY - 1);
-                                GeneralDrawUtil.DrawCharacter(7, (short)0, '◄', compensatedX - 3, compensatedY);
+                                GeneralDrawUtil.DrawCharacter(7, 0, '◄', compensatedX - 3, compensatedY - 1);
+                                GeneralDrawUtil.DrawCharacter(7, 0, '◄', compensatedX - 3, compensatedY);
                                 break;
                             case 9:
                                 if (GameState.GetLastTransmission() != null && GameState.GetLastTransmission().systemIndex == GameState.inSystem && GameState.GetLastTransmission().entityIndex == i)
@@ -357,25 +357,25 @@ namespace Startron
                 case 0:
                     break;
                 case 1:
-                    GeneralDrawUtil.DrawCharacter(1, (short)0, '♦', 0, 0);
+                    GeneralDrawUtil.DrawCharacter(1, 0, '♦', 0, 0);
                     break;
                 case 2:
-                    GeneralDrawUtil.DrawCharacter(2, (short)0, '♦', 0, 0);
+                    GeneralDrawUtil.DrawCharacter(2, 0, '♦', 0, 0);
                     break;
                 case 3:
-                    GeneralDrawUtil.DrawCharacter(4, (short)0, '♦', 0, 0);
+                    GeneralDrawUtil.DrawCharacter(4, 0, '♦', 0, 0);
                     break;
                 case 4:
-                    GeneralDrawUtil.DrawCharacter(3, (short)0, '♦', 0, 0);
+                    GeneralDrawUtil.DrawCharacter(3, 0, '♦', 0, 0);
                     break;
                 case 5:
-                    GeneralDrawUtil.DrawCharacter(5, (short)0, '♦', 0, 0);
+                    GeneralDrawUtil.DrawCharacter(5, 0, '♦', 0, 0);
                     break;
                 case 6:
-                    GeneralDrawUtil.DrawCharacter(6, (short)0, '♦', 0, 0);
+                    GeneralDrawUtil.DrawCharacter(6, 0, '♦', 0, 0);
                     break;
                 case 7:
-                    GeneralDrawUtil.DrawCharacter(15, (short)0, '♦', 0, 0);
+                    GeneralDrawUtil.DrawCharacter(15, 0, '♦', 0, 0);
                     break;
             }
 
@@ -473,17 +473,17 @@ namespace Startron
                             // to 250.
                             for (short i = 0; i < entity.ratingScience; i += 10)
                             {
-                                GeneralDrawUtil.DrawCharacter(9, (short)0, '■', 13 + i / 10, 5);
+                                GeneralDrawUtil.DrawCharacter(9, 0, '■', 13 + i / 10, 5);
                             }
 
                             for (short i = 0; i < entity.ratingTourism; i += 10)
                             {
-                                GeneralDrawUtil.DrawCharacter(13, (short)0, '■', 13 + i / 10, 6);
+                                GeneralDrawUtil.DrawCharacter(13, 0, '■', 13 + i / 10, 6);
                             }
 
                             for (short i = 0; i < entity.ratingProduction; i += 10)
                             {
-                                GeneralDrawUtil.DrawCharacter(10, (short)0, '■', 13 + i / 10, 7);
+                                GeneralDrawUtil.DrawCharacter(10, 0, '■', 13 + i / 10, 7);
                             }
                         }
                     }

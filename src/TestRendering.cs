@@ -54,7 +54,7 @@ namespace Startron
 
                         // Star value 1 draws in colour 15, value 2 in colour 7, and any other
                         // non-zero value in colour 8.
-                        GeneralDrawUtil.DrawCharacter(stars[x, y] == 1 ? (short)15 : stars[x, y] == 2 ? (short)7 : (short)8, (short)0, '.', starX, starY);
+                        GeneralDrawUtil.DrawCharacter(stars[x, y] == 1 ? (short)15 : stars[x, y] == 2 ? (short)7 : (short)8, 0, '.', starX, starY);
                     }
                 }
             }
@@ -157,16 +157,16 @@ namespace Startron
 
         public static void Draw2D()
         {
-            GeneralDrawUtil.DrawCentreText("3D test", (int) GameState.midScreenX, 0);
+            GeneralDrawUtil.DrawCentreText("3D test", GameState.midScreenX, 0);
 
             if (GameState.message != null)
             {
-                GeneralDrawUtil.DrawButton(GameState.message, (short)9, 1, 5, 4);
+                GeneralDrawUtil.DrawButton(GameState.message, 9, 1, 5, 4);
             }
 
             if (GameState.warning != null)
             {
-                GeneralDrawUtil.DrawButton(GameState.warning, (short)4, 1, 5, 4);
+                GeneralDrawUtil.DrawButton(GameState.warning, 4, 1, 5, 4);
             }
         }
     }

@@ -72,14 +72,14 @@ namespace Startron
                             {
                                 // An empty top pixel draws with background colour 0 and the lower
                                 // colour, using the upper half block.
-                                GeneralDrawUtil.DrawCharacterRaw((short)0, screenBuffer[x, y + 1], '▀', x, (int)(y * 0.5));
+                                GeneralDrawUtil.DrawCharacterRaw(0, screenBuffer[x, y + 1], '▀', x, (int)(y * 0.5));
                             }
                         }
                         else
                         {
                             if (screenBuffer[x, y + 1] == 16)
                             {
-                                GeneralDrawUtil.DrawCharacterRaw(screenBuffer[x, y], (short)0, '▀', x, (int)(y * 0.5));
+                                GeneralDrawUtil.DrawCharacterRaw(screenBuffer[x, y], 0, '▀', x, (int)(y * 0.5));
                             }
                             else
                             {
@@ -239,8 +239,7 @@ namespace Startron
                     // Top edge interpolated for this column; the nearest, lowest value wins the
                     // depth test.
                     int lineY = (int)(startY + yOffset * (x - startX) / xOffset);
-                    double xOffsetA = endX - startX;
-                    int textureCoordinateX = (int)(((x - startX) / xOffsetA) * GameState.textureWidth);
+                    int textureCoordinateX = (int)(((x - startX) / xOffset) * GameState.textureWidth);
 
                     if (x >= 0 && x < screenWidth && lineY < buffer[x, 0])
                     {
@@ -275,7 +274,7 @@ namespace Startron
                     int yOffset = endY - startY;
                     // Maps the row onto texture height; the modulo below keeps rounding inside the
                     // texture.
-                    int textureCoordinateY = (int)(((float)(y - startY) / (float)yOffset) * GameState.textureHeight);
+                    int textureCoordinateY = (int)(((float)(y - startY) / yOffset) * GameState.textureHeight);
 
                     TextureDrawUtil.SetPixel(texture[textureCoordinateX % GameState.textureWidth, textureCoordinateY % GameState.textureHeight], x, y - worldY);
                 }

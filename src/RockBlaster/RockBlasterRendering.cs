@@ -32,7 +32,7 @@ namespace Startron.RockBlaster
             if (RockBlasterGameState.alive)
             {
                 // draw ship
-                GeneralDrawUtil.DrawCharacter((short) 15, GeneralDrawUtil.GetArrow4(RockBlasterGameState.shipDirection), screenStartX + RockBlasterGameState.shipX, screenStartY + RockBlasterGameState.shipY);
+                GeneralDrawUtil.DrawCharacter(15, GeneralDrawUtil.GetArrow4(RockBlasterGameState.shipDirection), screenStartX + RockBlasterGameState.shipX, screenStartY + RockBlasterGameState.shipY);
 
                 // draw bullets
                 foreach (Bullet bullet in RockBlasterGameState.bullets)
@@ -41,7 +41,7 @@ namespace Startron.RockBlaster
                     // skipped.
                     if (bullet != null && bullet.ticks > 0)
                     {
-                        GeneralDrawUtil.DrawCharacter((short) 15, '∙', screenStartX + bullet.x, screenStartY + bullet.y);
+                        GeneralDrawUtil.DrawCharacter(15, '∙', screenStartX + bullet.x, screenStartY + bullet.y);
                     }
                 }
 
@@ -54,20 +54,20 @@ namespace Startron.RockBlaster
                         // with what collides.
                         int radius = rock.health > RockBlasterConstant.ROCK_BLASTER_BIG_ROCK_THRESHOLD ? RockBlasterConstant.ROCK_BLASTER_BIG_ROCK_RADIUS : RockBlasterConstant.ROCK_BLASTER_SMALL_ROCK_RADIUS;
                         // The last four arguments are the box bounds the rock drawing is passed.
-                        MiniGameDrawUtil.DrawRock((short)15, 0, screenStartX + (int)rock.x, screenStartY + (int)rock.y, radius, '█', rock.angle,
+                        MiniGameDrawUtil.DrawRock(15, 0, screenStartX + (int)rock.x, screenStartY + (int)rock.y, radius, '█', rock.angle,
                     GameState.midScreenY - 20, GameState.midScreenY + 20, GameState.midScreenX - 40, GameState.midScreenX + 40);
                     }
                 }
             }
             else
             {
-                GeneralDrawUtil.DrawCentreText(GameState.text.GetText("gameOver"), (int)GameState.midScreenX, GameState.midScreenY - 4);
+                GeneralDrawUtil.DrawCentreText(GameState.text.GetText("gameOver"), GameState.midScreenX, GameState.midScreenY - 4);
                 // Score line is left out when nothing was scored.
                 if (RockBlasterGameState.points > 0)
                 {
-                    GeneralDrawUtil.DrawCentreText(GameState.text.GetText("score") + RockBlasterGameState.points.ToString(), (int)GameState.midScreenX, GameState.midScreenY - 2);
+                    GeneralDrawUtil.DrawCentreText(GameState.text.GetText("score") + RockBlasterGameState.points.ToString(), GameState.midScreenX, GameState.midScreenY - 2);
                 }
-                GeneralDrawUtil.DrawCentreText(GameState.text.GetText("pressSpace"), (int)GameState.midScreenX, GameState.midScreenY + 6);
+                GeneralDrawUtil.DrawCentreText(GameState.text.GetText("pressSpace"), GameState.midScreenX, GameState.midScreenY + 6);
             }
         }
     }
