@@ -74,8 +74,8 @@ namespace Startron
 
         /// <summary>
         /// What the surface build menu offers: road, wire, habitat, mine, refinery, ship yard and
-        /// solar panel (the power source). Roads (184), wires (196) and the refinery go on the
-        /// ground layer, where the story looks for the refinery.
+        /// solar panel (the power source). Roads (184) and wires (196) go on the ground layer;
+        /// the buildings, the refinery among them, stand on the structure layer.
         /// The mine costs exactly what story3 waits for.
         /// </summary>
         public static BuildTemplate[] BUILD_MENU = new BuildTemplate[]

@@ -68,8 +68,7 @@ namespace Startron
         public static short savingTick = 0;
         public static bool cosmosExists = false;
         public static string cosmosName;
-        // The first credits box starts right of the screen and moves 4 a step. 181 is not a multiple
-        // of 4, so it never stops exactly on -midScreenX.
+        // The first credits box starts right of the screen and moves 4 a step.
         public static short creditsPosition1 = 181;
         public static short creditsPosition2 = 0;
         public static byte introSlide = 0;

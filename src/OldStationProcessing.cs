@@ -57,7 +57,7 @@ namespace Startron {
                             GameState.currentMenu = null;
                         }
                         GameState.keyLock = true;
-                    } else if (input.tKey & is_neutral_station) {
+                    } else if (input.tKey && is_neutral_station) {
                         if (GameState.room == GameState.ROOM_PROMENADE) {
                             // The collectible and headline are given only on the first visit.
                             if (!AttributeUtil.Contains(GameState.collectibles, 253)) {

@@ -57,9 +57,9 @@ namespace Startron
         }
 
         /// <summary>
-        /// Angle in degrees, clockwise from up (y decreasing), of the direction opposite (x, y):
-        /// 0 when y is positive, 90 when x is negative. Callers pass "from minus to", so it is the
-        /// heading towards the target, or towards the centre for a particle at (x, y).
+        /// Angle in degrees from 0 to 360: 0 when y is negative, 90 when x is negative, 180 when y
+        /// is positive, 270 when x is positive. The ship passes (from - to) in x and (to - from)
+        /// in y, which makes it the heading towards the target, clockwise from up.
         /// </summary>
         public static double ATanFull(double x, double y)
         {

@@ -526,9 +526,8 @@ namespace Startron
                     if (ang < 90 && angle + 90 > 360)
                         angle -= 360;
                     // Without these shifts, a lit arc (angle − 90, angle + 90) that crosses 0° or
-                    // 360° would miss the wrapped part. For example, with angleFromLight 350, ang
-                    // 10 compares against 260 + 360 … more precisely, angle becomes −10, giving
-                    // the arc (−100, 80), which includes 10.
+                    // 360° would miss the wrapped part. For example, with angleFromLight 350 and ang
+                    // 10, angle becomes −10, giving the arc (−100, 80), which includes 10.
                     if (ang > 270 && angle - 90 < 0)
                         angle += 360;
 

@@ -34,8 +34,6 @@ namespace Startron
             // hides it.
             GeneralDrawUtil.DrawCharacter(15, GeneralDrawUtil.GetArrow12(GameState.shipDirection), GameState.midScreenX, GameState.midScreenY);
             DrawUi(inSystem);
-
-            return;
         }
 
         /// <summary>
@@ -156,7 +154,7 @@ namespace Startron
             // Types 8, 9 and 10 count as not space and get flat circles instead of shaded spheres.
             bool isSpace = (inSystem.type != 9) &&
             (inSystem.type != 8) &&
-            (!(inSystem.type == 10));
+            (inSystem.type != 10);
 
             if (inSystem.entities.Length != 0)
             {

@@ -423,7 +423,7 @@ namespace Startron.Spacejack
 					lastHorizontalMoveUpdate = timeNow;
 				}
 				// **************** HALTS ****************
-				if ((timeNow >= lastHaltUpdate + 1000))
+				if (timeNow >= lastHaltUpdate + 1000)
 				{
 					SpacejackGameState.halt = false;
 					lastHaltUpdate = timeNow;

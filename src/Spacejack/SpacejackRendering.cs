@@ -48,9 +48,9 @@ namespace Startron.Spacejack
 				case SpacejackConstant.BET:
 					// A seat's bet or fold label appears only once it has acted, meaning it has a
 					// bet above 0 or has folded.
-					if ((SpacejackGameState.playerLeftBet > 0 || SpacejackGameState.playerLeftFold)) GeneralDrawUtil.DrawRightText(SpacejackGameState.playerLeftFold ? GameState.text.GetText("fold") : GameState.text.GetText("betChits") + SpacejackGameState.playerLeftBet.ToString(), centreX - SpacejackConstant.MAX_HAND - 3, y);
-					if ((SpacejackGameState.playerTopBet > 0 || SpacejackGameState.playerTopFold)) GeneralDrawUtil.DrawCentreText(SpacejackGameState.playerTopFold ? GameState.text.GetText("fold") : GameState.text.GetText("betChits") + SpacejackGameState.playerTopBet.ToString(), centreX, y - 3 - 4);
-					if ((SpacejackGameState.playerRightBet > 0 || SpacejackGameState.playerRightFold)) GeneralDrawUtil.DrawText(SpacejackGameState.playerRightFold ? GameState.text.GetText("fold") : GameState.text.GetText("betChits") + SpacejackGameState.playerRightBet.ToString(), centreX + SpacejackConstant.MAX_HAND + 2, y);
+					if (SpacejackGameState.playerLeftBet > 0 || SpacejackGameState.playerLeftFold) GeneralDrawUtil.DrawRightText(SpacejackGameState.playerLeftFold ? GameState.text.GetText("fold") : GameState.text.GetText("betChits") + SpacejackGameState.playerLeftBet.ToString(), centreX - SpacejackConstant.MAX_HAND - 3, y);
+					if (SpacejackGameState.playerTopBet > 0 || SpacejackGameState.playerTopFold) GeneralDrawUtil.DrawCentreText(SpacejackGameState.playerTopFold ? GameState.text.GetText("fold") : GameState.text.GetText("betChits") + SpacejackGameState.playerTopBet.ToString(), centreX, y - 3 - 4);
+					if (SpacejackGameState.playerRightBet > 0 || SpacejackGameState.playerRightFold) GeneralDrawUtil.DrawText(SpacejackGameState.playerRightFold ? GameState.text.GetText("fold") : GameState.text.GetText("betChits") + SpacejackGameState.playerRightBet.ToString(), centreX + SpacejackConstant.MAX_HAND + 2, y);
 					if (SpacejackGameState.pot > 0) GeneralDrawUtil.DrawButton("¢" + SpacejackGameState.pot.ToString(), 6, centreX - 2, y);
 					if (SpacejackGameState.playerBottomFold) GeneralDrawUtil.DrawCentreText(GameState.text.GetText("fold"), centreX, y + 3 + 3);
 					switch (SpacejackGameState.playerBetting)
@@ -80,10 +80,10 @@ namespace Startron.Spacejack
 					}
 					break;
 				case SpacejackConstant.REVEAL:
-					if ((SpacejackGameState.playerBottomBet > 0 || SpacejackGameState.playerBottomFold)) GeneralDrawUtil.DrawCentreText(SpacejackGameState.playerBottomFold ? GameState.text.GetText("fold") : GameState.text.GetText("betChits") + SpacejackGameState.playerBottomBet.ToString(), centreX, y + 3 + 2);
-					if ((SpacejackGameState.playerLeftBet > 0 || SpacejackGameState.playerLeftFold)) GeneralDrawUtil.DrawRightText(SpacejackGameState.playerLeftFold ? GameState.text.GetText("fold") : GameState.text.GetText("betChits") + SpacejackGameState.playerLeftBet.ToString(), centreX - SpacejackConstant.MAX_HAND - 3, y);
-					if ((SpacejackGameState.playerTopBet > 0 || SpacejackGameState.playerTopFold)) GeneralDrawUtil.DrawCentreText(SpacejackGameState.playerTopFold ? GameState.text.GetText("fold") : GameState.text.GetText("betChits") + SpacejackGameState.playerTopBet.ToString(), centreX, y - 3 - 4);
-					if ((SpacejackGameState.playerRightBet > 0 || SpacejackGameState.playerRightFold)) GeneralDrawUtil.DrawText(SpacejackGameState.playerRightFold ? GameState.text.GetText("fold") : GameState.text.GetText("betChits") + SpacejackGameState.playerRightBet.ToString(), centreX + SpacejackConstant.MAX_HAND + 2, y);
+					if (SpacejackGameState.playerBottomBet > 0 || SpacejackGameState.playerBottomFold) GeneralDrawUtil.DrawCentreText(SpacejackGameState.playerBottomFold ? GameState.text.GetText("fold") : GameState.text.GetText("betChits") + SpacejackGameState.playerBottomBet.ToString(), centreX, y + 3 + 2);
+					if (SpacejackGameState.playerLeftBet > 0 || SpacejackGameState.playerLeftFold) GeneralDrawUtil.DrawRightText(SpacejackGameState.playerLeftFold ? GameState.text.GetText("fold") : GameState.text.GetText("betChits") + SpacejackGameState.playerLeftBet.ToString(), centreX - SpacejackConstant.MAX_HAND - 3, y);
+					if (SpacejackGameState.playerTopBet > 0 || SpacejackGameState.playerTopFold) GeneralDrawUtil.DrawCentreText(SpacejackGameState.playerTopFold ? GameState.text.GetText("fold") : GameState.text.GetText("betChits") + SpacejackGameState.playerTopBet.ToString(), centreX, y - 3 - 4);
+					if (SpacejackGameState.playerRightBet > 0 || SpacejackGameState.playerRightFold) GeneralDrawUtil.DrawText(SpacejackGameState.playerRightFold ? GameState.text.GetText("fold") : GameState.text.GetText("betChits") + SpacejackGameState.playerRightBet.ToString(), centreX + SpacejackConstant.MAX_HAND + 2, y);
 					if (SpacejackGameState.pot > 0) GeneralDrawUtil.DrawButton("¢" + SpacejackGameState.pot.ToString(), 6, centreX - 2, y);
 					GeneralDrawUtil.DrawCentreText(GameState.text.GetText("playAgain"), centreX, y - 3 - 2, 'p');
 					// The result text waits for halt to clear. The pot shown above still drains
